@@ -1,3 +1,4 @@
+using HedgehogTeam.EasyTouch;
 using UnityEngine;
 
 /// <summary>

@@ -1,9 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using KTKit;
-using Photon;
 using UnityEngine;
+using static Constants;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 

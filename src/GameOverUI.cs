@@ -2,7 +2,6 @@ using UnityEngine;
 using Photon;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using Firebase.Analytics;
 
 public class GameOverUI : BaseUIPanel
 {

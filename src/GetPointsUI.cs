@@ -1,4 +1,3 @@
-using Mad.Commons;
 
 using UnityEngine;
 using UnityEngine.UI;

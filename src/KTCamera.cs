@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System;
 using DG.Tweening;
 using SWS;
-using Photon.Pun;
 using ExitGames.Client.Photon;
 
 public class KTCamera : MonoBehaviour
