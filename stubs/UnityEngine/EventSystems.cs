@@ -1,0 +1,9 @@
+// Stand-in for the Unity engine: UnityEngine.EventSystems (pointer event data). Plain: no event
+// system raises pointer events; the host calls the handlers itself.
+namespace UnityEngine.EventSystems
+{
+	public class PointerEventData
+	{
+		public Vector2 position;
+	}
+}
