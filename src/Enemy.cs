@@ -1168,12 +1168,12 @@ public class Enemy : MonoBehaviour
         state = Constants.EnemyState.kEnemyFree;
         PlayIdleAnimation();
 
-        // isMaxHealthAdjusted is never set to true in this class, so every Reset multiplies
-        // maxHealth by Constants.maxHealthMult again. With a multiplier of 1.5 and 80 at start, a
-        // pooled enemy goes 120, then 180, on successive Resets.
+        // maxHealth is multiplied by Constants.maxHealthMult on the first Reset only. With a
+        // multiplier of 1.5 and 80 at start, a pooled enemy has 120 on every reuse.
         if (!isMaxHealthAdjusted)
         {
             maxHealth = (int)(Constants.maxHealthMult * maxHealth);
+            isMaxHealthAdjusted = true;
         }
 
         // Health is refilled from the scaled maximum, so it must come after the multiplication

@@ -1,0 +1,7 @@
+// The animation a cut-scene character plays (CutSceneCharacter.animType).
+public enum AnimType
+{
+	kIdle,
+	kJump,
+	kFairyAdvice
+}

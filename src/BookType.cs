@@ -1,0 +1,8 @@
+// The magic books the player collects (Book, BookUIItem).
+public enum BookType
+{
+	kBlack,
+	kBlue,
+	kGreen,
+	kOrange
+}

@@ -1,0 +1,7 @@
+// Where the player runs, which picks the running sound (KTPlayer.PlayRunningSound).
+public enum RunningSoundType
+{
+	kRunningOnLand,
+	kRunningOnWater,
+	kRunningInAir
+}
