@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// The player's cub (KTPlayer.cub).
+public class Cub : MonoBehaviour
+{
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+// Items kept hidden in the menu and shown once a game starts.
+public class ShowItems : MonoBehaviour
+{
+	public GameObject[] items;
+
+	public void Show()
+	{
+		for (int i = 0; i < items.Length; i++)
+		{
+			items[i].SetActive(true);
+		}
+	}
+}
