@@ -179,6 +179,8 @@ namespace UnityEngine
 		static Dictionary<(Collider, Collider), bool> contacts = new Dictionary<(Collider, Collider), bool>(new PairComparer());
 		static List<(Collider, Collider)> contactOrder = new List<(Collider, Collider)>();
 
+		internal static void Reset() { contacts.Clear(); contactOrder.Clear(); }
+
 		internal static void Step(float dt)
 		{
 			foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())

@@ -137,6 +137,7 @@ namespace UnityEngine
 			Time.Reset();
 			Random.rng = new System.Random(1);
 			Input.Reset();
+			Physics.Reset();
 			PlayerPrefs.Forget();
 			Application.s_PersistentDataPath = null;
 			QuitRequested = false;
