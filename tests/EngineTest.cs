@@ -10,6 +10,7 @@ public abstract class EngineTest : IDisposable
 	protected EngineTest()
 	{
 		EngineHost.Reset();
+		PhotonNetwork.Reset();
 		Application.persistentDataPath = dataPath;
 	}
 

@@ -101,6 +101,12 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
 		public static void SetString(string key, string value) { Values[key] = value; }
 
+		// Stand-in's own (host): the saved keys and their values, read-only, sorted by key.
+		public static IEnumerable<KeyValuePair<string, object>> All
+		{
+			get { var list = new List<KeyValuePair<string, object>>(Values); list.Sort((a, b) => string.CompareOrdinal(a.Key, b.Key)); return list; }
+		}
+
 		public static void Save()
 		{
 			var sb = new StringBuilder();
