@@ -7,7 +7,8 @@ public static class Controller
 	public static Constants.GameModeType gameModeType = Constants.GameModeType.kOffline;
 	public static bool isBattlesMode;
 	public static bool isProVersion;
-	public static int cutSceneStoryNumber;
+	// The story chapter the cut scene plays next, saved so it waits across a restart.
+	public static int cutSceneStoryNumber { get { return KTPlayerPrefs.GetInt("CutSceneStory"); } set { KTPlayerPrefs.SetInt("CutSceneStory", value); } }
 	public static string mainCharacter = "T-Rex";
 	public static string gameTitleMenu = string.Empty;
 	public static string appleId = string.Empty;

@@ -148,7 +148,7 @@ public class CutSceneController : MonoBehaviour
 	{
 		character.onActionComplete -= OnActionComplete;
 		completedCharacters++;
-		// When completedCharacters reaches maxCharacters, the chain stops.
+		// When completedCharacters reaches maxCharacters, the chapter ends with the share popup.
 		if (completedCharacters != maxCharacters)
 		{
 			var next = characters[index + 1];
@@ -171,6 +171,7 @@ public class CutSceneController : MonoBehaviour
 				};
 			}
 		}
+		else ShowSharePopup();
 	}
 
 	void ShowSharePopup()
