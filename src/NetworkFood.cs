@@ -3,13 +3,14 @@ using UnityEngine;
 // Food shared over the network. Offline there is nothing to share, so its calls do nothing.
 public class NetworkFood : Photon.MonoBehaviour
 {
+	// Eaten food goes for every player. The eater took the food over when it reached it (RequestOwnership).
 	public void DestroySelf()
 	{
 		if (Controller.gameModeType == Constants.GameModeType.kOffline)
 		{
 			return;
 		}
-		throw new System.NotImplementedException("Online matches: destroying food for all players");
+		PhotonNetwork.Destroy(gameObject);
 	}
 
 	public void RequestOwnership()
@@ -18,6 +19,9 @@ public class NetworkFood : Photon.MonoBehaviour
 		{
 			return;
 		}
-		throw new System.NotImplementedException("Online matches: food ownership");
+		if (!photonView.isMine)
+		{
+			photonView.RequestOwnership();
+		}
 	}
 }

@@ -5,18 +5,22 @@ public class NetworkHealth : MonoBehaviour
 {
 	public EnergyBar energyBar;
 
+	// The bar starts full at the player's strength.
 	public void Init(int health)
 	{
-		throw new System.NotImplementedException("Online matches: the network health bar");
+		energyBar.SetValueMax(health);
+		energyBar.SetValueCurrent(health);
+		SetDefaultColor();
 	}
 
 	public void SetCurrentValue(int value)
 	{
-		throw new System.NotImplementedException("Online matches: setting the network health");
+		energyBar.SetValueCurrent(value);
 	}
 
+	// Green, the colour the enemies' bars start with.
 	public void SetDefaultColor()
 	{
-		throw new System.NotImplementedException("Online matches: the network health bar colour");
+		energyBar.GetComponent<EnergyBarToolkit.FilledRendererUGUI>().spriteBarColor = Color.green;
 	}
 }

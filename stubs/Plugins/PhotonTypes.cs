@@ -6,7 +6,8 @@ using System.Collections.Generic;
 public class PhotonPlayer
 {
 	public readonly bool IsLocal;
-	public readonly int ID;
+	// The actor number in the current room (-1 outside a room).
+	public int ID { get; internal set; }
 	public string NickName;
 	public string UserId { get; internal set; }
 
@@ -51,7 +52,7 @@ public enum PhotonTargets
 	AllBufferedViaServer
 }
 
-// The game only logs the cause by name; the values come with "Online matches".
+// The game only logs the cause by name; the stand-in's server never refuses a connection, so it has no values.
 public enum DisconnectCause
 {
 }

@@ -1,24 +1,32 @@
 // Stand-in for Photon PUN (classic API): PhotonView, Photon.MonoBehaviour and Photon.PunBehaviour.
-// Sending RPCs belongs to "Online matches".
+// RPCs and ownership requests go through PhotonNetwork, which plays the server.
 using UnityEngine;
 
 public class PhotonView : UnityEngine.MonoBehaviour
 {
 	public int viewID;
-	// The actor number of the owning player; a view is the local player's when they match.
+	// The actor number of the owning player; 0 for a scene view, which the master client owns.
 	public int ownerId;
-	public object[] instantiationData;
 
-	public bool isMine { get { return ownerId == PhotonNetwork.player.ID; } }
+	// The data given to PhotonNetwork.Instantiate for the object this view came with.
+	public object[] instantiationData { get { return PhotonNetwork.InstantiationDataOf(viewID); } }
+
+	public bool isMine { get { return ownerId == PhotonNetwork.player.ID || (ownerId == 0 && PhotonNetwork.isMasterClient); } }
 
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters)
 	{
-		throw new System.NotImplementedException("Online matches: RPC " + methodName);
+		PhotonNetwork.SendRpc(this, methodName, parameters, target, null);
 	}
 
 	public void RPC(string methodName, PhotonPlayer targetPlayer, params object[] parameters)
 	{
-		throw new System.NotImplementedException("Online matches: RPC " + methodName);
+		PhotonNetwork.SendRpc(this, methodName, parameters, null, targetPlayer);
+	}
+
+	// Granted by the server: the view is the local player's from the next frame.
+	public void RequestOwnership()
+	{
+		PhotonNetwork.TakeOwnership(this);
 	}
 }
 
