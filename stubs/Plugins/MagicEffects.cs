@@ -8,7 +8,7 @@ public class CollisionInfo
 public class EffectSettings : MonoBehaviour
 {
 	// Told that the effect hit something; the effect has nothing to show here.
-	public void OnCollisionHandler(CollisionInfo e)
+	public virtual void OnCollisionHandler(CollisionInfo e)
 	{
 	}
 }

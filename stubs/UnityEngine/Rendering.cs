@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: Camera, Renderer (MeshRenderer, SkinnedMeshRenderer), Light,
 // LightShadows, Projector. Plain: nothing is drawn; the camera does the projection for Screen's size;
-// a renderer is visible while it and its object are enabled and active.
+// a renderer is visible while it and its object are enabled and active, and sends OnBecameInvisible when it stops.
 namespace UnityEngine
 {
 	public class Camera : Behaviour
@@ -66,6 +66,30 @@ namespace UnityEngine
 		public bool isVisible
 		{
 			get { return this != null && enabled && gameObject.activeInHierarchy; }
+		}
+
+		// Renderers that were visible at the last check.
+		static readonly System.Collections.Generic.List<Renderer> s_Visible = new System.Collections.Generic.List<Renderer>();
+		bool m_WasVisible;
+
+		// Once per frame, from the frame loop: a renderer that was visible and no longer is (disabled, or its
+		// object deactivated) sends OnBecameInvisible to its object's scripts.
+		internal static void UpdateVisibility()
+		{
+			foreach (Renderer r in s_Visible.ToArray())
+			{
+				if (r.m_Destroyed || r.isVisible) continue;
+				s_Visible.Remove(r);
+				r.m_WasVisible = false;
+				r.gameObject.SendMessage("OnBecameInvisible");
+			}
+			s_Visible.RemoveAll(r => r.m_Destroyed);
+			foreach (Renderer r in Object.FindObjectsOfType<Renderer>())
+				if (!r.m_WasVisible && r.isVisible)
+				{
+					r.m_WasVisible = true;
+					s_Visible.Add(r);
+				}
 		}
 
 		public Material sharedMaterial

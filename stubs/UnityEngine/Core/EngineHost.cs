@@ -76,6 +76,7 @@ namespace UnityEngine
 			RunCoroutines();
 			RunInvokes();
 			Animator.UpdateAll(Time.deltaTime);
+			Renderer.UpdateVisibility();
 			RunStarts();
 			SendToAll("LateUpdate");
 			SendToAll("OnGUI");
