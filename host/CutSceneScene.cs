@@ -19,9 +19,9 @@ public static class CutSceneScene
 		var canvas = new GameObject("Canvas");
 		var popup = Panel("Share Popup", canvas).AddComponent<Popup>();
 		popup.messageText = Panel("Message", popup.gameObject).AddComponent<Text>();
-		popup.okButton = Button("Ok Button", popup.gameObject, popup.OnOkPressed);
-		popup.yesButton = Button("Yes Button", popup.gameObject, popup.OnYesPressed);
-		popup.noButton = Button("No Button", popup.gameObject, popup.OnNoPressed);
+		popup.okButton = Button("Ok Button", popup.gameObject, "Popup.OnOkPressed", popup.OnOkPressed);
+		popup.yesButton = Button("Yes Button", popup.gameObject, "Popup.OnYesPressed", popup.OnYesPressed);
+		popup.noButton = Button("No Button", popup.gameObject, "Popup.OnNoPressed", popup.OnNoPressed);
 		popup.gameObject.SetActive(false);
 		var fade = Panel("Fade", canvas).AddComponent<FadeInFadeOut>();
 		fade.gameObject.SetActive(false);
@@ -85,11 +85,9 @@ public static class CutSceneScene
 		return go;
 	}
 
-	static GameObject Button(string name, GameObject parent, UnityEngine.Events.UnityAction onClick)
+	static GameObject Button(string name, GameObject parent, string handler, System.Action onClick)
 	{
-		var go = Panel(name, parent);
-		go.AddComponent<Button>().onClick.AddListener(onClick);
-		return go;
+		return global::Build.Button(name, parent.transform, handler, onClick).gameObject;
 	}
 
 	// A placeholder model, hidden until its chapter plays; its animator has a state for each AnimType
