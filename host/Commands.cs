@@ -68,7 +68,10 @@ public class Commands
 			Out.WriteLine(Build.PathOf(c.control.transform) + " is not on screen");
 			return;
 		}
-		c.tap(arg);
+		// A tap comes from the event system's update: an exception in its handler is printed and the
+		// game goes on, as the engine does for scripts.
+		try { c.tap(arg); }
+		catch (Exception e) { Out.WriteLine(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); }
 		Frame();
 	}
 
@@ -203,10 +206,29 @@ public class Commands
 		foreach (var s in UnityEngine.Object.FindObjectsOfType<KTSlider>()) meters.Add(s.name + " " + s.CurrentValue.ToString("0.##", Inv));
 		foreach (var b in UnityEngine.Object.FindObjectsOfType<UIProgressBar>()) meters.Add(b.name + " " + b.fillAmount.ToString("0.##", Inv));
 		if (meters.Count > 0) Out.WriteLine("meters: " + string.Join(", ", meters));
-		Out.WriteLine("open: " + string.Join(", ", OpenPanels()));
+		if (gc && gc.player) ShowPlayer(gc);
+		Out.WriteLine("open: " + string.Join(", ", OpenPanels()) + (gc && gc.miniMap.activeInHierarchy ? ", mini map" : ""));
 		foreach (var kv in VisibleTexts(true)) Out.WriteLine("  " + Short(kv.Key) + ": " + (kv.Value.Length == 0 ? "(empty)" : kv.Value.Replace("\n", " / ")));
 		Out.WriteLine("buttons: " + string.Join(", ", Build.Controls.Where(kv => OnScreen(kv.Value.control)).Select(kv => kv.Key)));
 		Out.WriteLine("toggles: " + string.Join(", ", Build.Toggles.Where(kv => OnScreen(kv.Value)).Select(kv => kv.Key + (kv.Value.isOn ? " on" : " off"))));
+	}
+
+	// The player: its state, place, speed over the ground and animation, and where the camera is from it.
+	static void ShowPlayer(GameController gc)
+	{
+		KTPlayer p = gc.player;
+		Vector3 v = p.GetComponent<Rigidbody>().velocity;
+		AnimatorStateInfo anim = p.model.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
+		string animation = PlayerPrefab.StateNames.FirstOrDefault(n => anim.IsName(n)) ?? "?";
+		Out.WriteLine("player " + p.State + " at " + Vec(p.transform.position) + ", speed " + new Vector3(v.x, 0, v.z).magnitude.ToString("0.##", Inv)
+			+ (v.y != 0f ? ", rising " + v.y.ToString("0.##", Inv) : "") + ", animation " + animation);
+		Transform cam = Camera.main ? Camera.main.transform : null;
+		if (cam) Out.WriteLine("camera at " + Vec(p.transform.InverseTransformPoint(cam.position)) + " from the player" + (cam.parent == p.transform ? ", riding with it" : ""));
+	}
+
+	static string Vec(Vector3 p)
+	{
+		return "(" + p.x.ToString("0.##", Inv) + ", " + p.y.ToString("0.##", Inv) + ", " + p.z.ToString("0.##", Inv) + ")";
 	}
 
 	// The active objects of the world (the UI is left to `show`).

@@ -35,16 +35,42 @@ public static class GamePlayScene
 		var light = Obj("Directional Light").AddComponent<Light>();
 		light.transform.eulerAngles = new Vector3(50, -30, 0);
 
+		// The ground: flat land 1000 across, its top at y 0, tagged Terrain on the terrain layer.
+		var ground = At("Terrain", new Vector3(0, -0.5f, 0));
+		ground.tag = "Terrain";
+		ground.layer = LayerMask.NameToLayer("Terrain");
+		ground.AddComponent<BoxCollider>().size = new Vector3(1000, 1, 1000);
+
+		// A lake east of the spawn points, its surface at the ground's height, on Unity's Water layer.
+		var lake = At("Lake", new Vector3(60, -0.5f, 0));
+		lake.tag = "Water";
+		lake.layer = LayerMask.NameToLayer("Water");
+		lake.AddComponent<BoxCollider>().size = new Vector3(30, 1.2f, 30);
+		lake.AddComponent<Water>();
+		lake.AddComponent<UnityStandardAssets.Water.Water>();
+
+		// Where the player may start: a row on the ground, 10 apart.
 		var spawnParent = Obj("SpawnPoints").transform;
 		var spawnPoints = new PlayerSpawnPoint[6];
 		for (int i = 0; i < spawnPoints.Length; i++)
 			spawnPoints[i] = At("SpawnPoint" + (i + 1), new Vector3(i * 10 - 25, 0, 0), spawnParent).AddComponent<PlayerSpawnPoint>();
 
-		// The mini map's camera follows the player from above once a game starts.
-		var miniMapCamera = At("MiniMapCamera", new Vector3(0, 100, 0));
+		// The area around the player where enemies wake: a trigger that follows the player once a
+		// game starts (the scene's one SmoothFollow, which GameController gives the player).
+		var enemyArea = Obj("EnemyGeneratorTrigger");
+		enemyArea.tag = "EnemyGeneratorTrigger";
+		enemyArea.layer = LayerMask.NameToLayer("Ignore Raycast");
+		enemyArea.AddComponent<SphereCollider>().isTrigger = true;
+		enemyArea.GetComponent<SphereCollider>().radius = 60f;
+		enemyArea.AddComponent<SmoothFollow>();
+		gc.enemyGenerator = Obj("EnemyGenerator").AddComponent<EnemyGenerator>();
+		gc.amubshController = Obj("AmbushController").AddComponent<AmbushController>();
+
+		// The mini map's camera rides above that trigger, so it follows the player from above.
+		var miniMapCamera = At("MiniMapCamera", new Vector3(0, 100, 0), enemyArea.transform);
+		miniMapCamera.transform.eulerAngles = new Vector3(90, 0, 0);
 		miniMapCamera.AddComponent<Camera>().enabled = false;
 		var smallMiniMap = miniMapCamera.AddComponent<bl_MiniMap>();
-		miniMapCamera.AddComponent<SmoothFollow>().offset = new Vector3(0, 100, 0);
 
 		var fullMapCamera = At("FullMapCamera", new Vector3(0, 300, 0)).AddComponent<Camera>();
 		fullMapCamera.transform.eulerAngles = new Vector3(90, 0, 0);
@@ -233,11 +259,32 @@ public static class GamePlayScene
 		string[] purchaseNames = { "OnPurchaseInApp1", "OnPurchaseInApp2", "OnPurchaseInApp3", "OnPurchaseInAppSpecial" };
 		getPoints.buttons = new InAppButton[4];
 		for (int i = 0; i < 4; i++)
-			getPoints.buttons[i] = Button("InAppButton" + (i + 1), getPoints.transform, "GetPointsUI." + purchaseNames[i], purchases[i]).gameObject.AddComponent<InAppButton>();
+		{
+			var packButton = Button("InAppButton" + (i + 1), getPoints.transform, "GetPointsUI." + purchaseNames[i], purchases[i]);
+			getPoints.buttons[i] = packButton.gameObject.AddComponent<InAppButton>();
+			// The same tap asks the store to buy the pack's id (GetPointsUI.UpdateUI gives each its id).
+			packButton.onClick.AddListener(getPoints.buttons[i].OnPressed);
+		}
 		getPoints.inAppButton1Text = Label("Text", getPoints.buttons[0].transform);
 		getPoints.inAppButton2Text = Label("Text", getPoints.buttons[1].transform);
 		getPoints.inAppButton3Text = Label("Text", getPoints.buttons[2].transform);
 		Button("VideoButton", getPoints.transform, "GetPointsUI.OnShowRewardedVideoPressed", getPoints.OnShowRewardedVideoPressed);
+
+		// More-games page: MoreGamesPage makes one AppButton per listed game when the page opens.
+		// `press AppButton.OnPressed <name>` taps the button that shows that game's name (other names list them).
+		var moreGames = moreGamesPage.AddComponent<MoreGamesPage>();
+		moreGames.buttonsParent = Ui("Buttons", moreGamesPage.transform).transform;
+		EngineHost.BeginAssets();
+		moreGames.appButtonPrefab = Ui("AppButton", null).AddComponent<AppButton>();
+		moreGames.appButtonPrefab.nameText = Label("NameText", moreGames.appButtonPrefab.transform);
+		EngineHost.EndAssets();
+		Controls["AppButton.OnPressed"] = new Control { control = moreGames.buttonsParent, tap = name =>
+		{
+			AppButton[] shown = moreGames.buttonsParent.GetComponentsInChildren<AppButton>();
+			AppButton b = Array.Find(shown, x => x.nameText.text == name);
+			if (b != null) b.OnPressed();
+			else EngineHost.Output.WriteLine("games on the page: " + string.Join(", ", Array.ConvertAll(shown, x => x.nameText.text)));
+		} };
 
 		// Settings page.
 		settings.soundToggle = Toggle("toggle_sound", settings.transform, null);
@@ -256,6 +303,7 @@ public static class GamePlayScene
 		gameUI.thirstSlider = Add<KTSlider>("ThirstBar", g);
 		gameUI.hungerSlider = Add<KTSlider>("HungerBar", g);
 		gameUI.staminaSlider = Add<UIProgressBar>("StaminaBar", g);
+		gameUI.staminaSlider.fillAmount = 1f;
 		gameUI.eatProgressBar = Add<UIProgressBar>("EatProgress", g);
 		gameUI.levelProgressSlider = Add<UIProgressBar>("LevelProgress", g);
 		gameUI.chatPanel = Add<ChatUIPanel>("ChatPanel", g);
@@ -305,6 +353,8 @@ public static class GamePlayScene
 		Button resetBossesButton = null;
 		resetBossesButton = Button("ResetBossesButton", o, "GameOverUI.OnResetBossesPressed", () => gameOverUI.OnResetBossesPressed(resetBossesButton.gameObject), false);
 		gameUI.meResetBossesButton = resetBossesButton;
+		// A battles restart starts its level through it after the reload ("Bosses and clans" writes the battles).
+		Obj("BattlesController").AddComponent<BattlesController>();
 
 		// ---- GameController ----
 		gc.soundManager = soundManager;

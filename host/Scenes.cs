@@ -5,6 +5,7 @@ public static class Scenes
 {
 	public static void RegisterAll()
 	{
+		PlayerPrefab.Register();
 		EngineHost.RegisterScene("GamePlayScene", GamePlayScene.Create);
 		// The menu lives in the game's scene, so "MenuScene" is the same scene.
 		EngineHost.RegisterScene("MenuScene", GamePlayScene.Create);

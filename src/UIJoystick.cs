@@ -3,7 +3,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 // The on-screen stick. A drag is the offset from the stick's centre; divided by radius and kept
-// within the unit circle it is the stick's value. The end of a drag returns it to zero.
+// within the unit circle it is the stick's value, reported again every frame while the stick is
+// held (GameUI drains stamina per report, 0.1 a second). The end of a drag returns it to zero.
 public class UIJoystick : MonoBehaviour
 {
 	public event Action<Vector2> OnJoystickStart;
@@ -13,11 +14,20 @@ public class UIJoystick : MonoBehaviour
 	public float radius = 100f;
 
 	bool isDragging;
+	Vector2 value;
+
+	void Update()
+	{
+		if (isDragging && OnJoystickMove != null)
+		{
+			OnJoystickMove(value);
+		}
+	}
 
 	// The first drag after a release starts the stick; the next ones move it.
 	public void OnDrag(Vector2 offset)
 	{
-		Vector2 value = new Vector2(offset.x / radius, offset.y / radius);
+		value = new Vector2(offset.x / radius, offset.y / radius);
 		float length = (float)Math.Sqrt(value.x * value.x + value.y * value.y);
 		if (length > 1f)
 		{

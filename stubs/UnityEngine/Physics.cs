@@ -197,6 +197,38 @@ namespace UnityEngine
 				bodies[i] = live[i].Body;
 			}
 
+			// A moving body's solid colliders are pushed out of static solid ones along the shallowest
+			// axis, and its speed into them stops.
+			for (int i = 0; i < n; i++)
+			{
+				Rigidbody body = bodies[i];
+				if (body == null || body.isKinematic || live[i].isTrigger)
+					continue;
+				for (int j = 0; j < n; j++)
+				{
+					if (bodies[j] != null || live[j].isTrigger)
+						continue;
+					Vector3 push = Vector3.zero;
+					float depth = float.MaxValue;
+					for (int axis = 0; axis < 3; axis++)
+					{
+						float up = maxs[j][axis] - mins[i][axis], down = maxs[i][axis] - mins[j][axis];
+						if (up <= 0f || down <= 0f) { depth = -1f; break; }
+						float d = up < down ? up : -down;
+						if (System.Math.Abs(d) < depth) { depth = System.Math.Abs(d); push = Vector3.zero; push[axis] = d; }
+					}
+					if (depth <= 0f)
+						continue;
+					body.transform.position = body.transform.position + push;
+					Vector3 v = body.velocity;
+					for (int axis = 0; axis < 3; axis++)
+						if (push[axis] * v[axis] < 0f) v[axis] = 0f;
+					body.velocity = v;
+					for (int k = 0; k < n; k++)
+						if (ReferenceEquals(bodies[k], body)) { mins[k] = mins[k] + push; maxs[k] = maxs[k] + push; }
+				}
+			}
+
 			Dictionary<(Collider, Collider), bool> now = new Dictionary<(Collider, Collider), bool>(new PairComparer());
 			List<(Collider, Collider)> nowOrder = new List<(Collider, Collider)>();
 			for (int i = 0; i < n; i++)

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine: Rigidbody, RigidbodyConstraints, ForceMode. Plain: no gravity and
-// no collision response; each physics step moves the body by its velocity (see Physics.Step).
+// Stand-in for the Unity engine: Rigidbody, RigidbodyConstraints, ForceMode. Plain: each physics step
+// pulls the body down by gravity, moves it by its velocity and stops it on static colliders (see
+// Physics.Step); no friction, bounce or rotation from contacts.
 namespace UnityEngine
 {
 	[System.Flags]
@@ -33,15 +34,16 @@ namespace UnityEngine
 		public bool isKinematic;
 		public RigidbodyConstraints constraints;
 		public float drag;
+		public float mass = 1f;
+		public bool useGravity = true;
 
-		// The body's mass is 1, Unity's default.
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{
 			switch (mode)
 			{
-				case ForceMode.Force: velocity += force * Time.fixedDeltaTime; break;
+				case ForceMode.Force: velocity += force * (Time.fixedDeltaTime / mass); break;
 				case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-				case ForceMode.Impulse: velocity += force; break;
+				case ForceMode.Impulse: velocity += force / mass; break;
 				case ForceMode.VelocityChange: velocity += force; break;
 			}
 		}
@@ -56,6 +58,8 @@ namespace UnityEngine
 		{
 			if (isKinematic)
 				return;
+			if (useGravity)
+				velocity += new Vector3(0f, -9.81f, 0f) * dt;
 			if (drag > 0f)
 				velocity = velocity * System.Math.Max(0f, 1f - drag * dt);
 			velocity = new Vector3(

@@ -24,7 +24,8 @@ namespace UnityEngine
 		{
 			get
 			{
-				return s_PersistentDataPath ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Game");
+				// As in Unity, the folder exists once asked for.
+				return Directory.CreateDirectory(s_PersistentDataPath ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Game")).FullName;
 			}
 			set
 			{

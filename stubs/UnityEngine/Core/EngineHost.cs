@@ -243,11 +243,17 @@ namespace UnityEngine
 				s_PendingStart.Clear();
 				foreach (var c in list)
 				{
-					if (c.m_Destroyed || c.m_Started || !c.m_EnableSent) continue;
+					if (c.m_Destroyed || c.m_Started || !c.m_EnableSent || DestroyDue(c)) continue;
 					c.m_Started = true;
 					if (Send(c, "Start") is IEnumerator routine && c is MonoBehaviour mb) StartCoroutine(mb, routine, null);
 				}
 			}
+		}
+
+		// A component destroyed before its first frame is gone by the frame's end and never starts.
+		static bool DestroyDue(Component c)
+		{
+			return s_Destroys.Exists(d => d.Value <= Time.s_Time + Epsilon && (ReferenceEquals(d.Key, c) || ReferenceEquals(d.Key, c.gameObject)));
 		}
 
 		static void SendToAll(string message)
