@@ -16,7 +16,8 @@ public class AppButton : MonoBehaviour
 		this.googlePackageName = googlePackageName;
 	}
 
-	// Only the Android and iPhone stores are known; other platforms have no store page to open.
+	// Android opens its store app, iPhone the App Store; any other player (a desktop) has no store app
+	// and opens the Google Play page on the web.
 	public void OnPressed()
 	{
 		if (Application.platform == RuntimePlatform.Android)
@@ -26,6 +27,10 @@ public class AppButton : MonoBehaviour
 		else if (Application.platform == RuntimePlatform.IPhonePlayer)
 		{
 			Application.OpenURL("itms-apps://itunes.apple.com/app/id" + appleId);
+		}
+		else
+		{
+			Application.OpenURL("https://play.google.com/store/apps/details?id=" + googlePackageName);
 		}
 	}
 }

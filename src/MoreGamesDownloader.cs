@@ -231,5 +231,6 @@ public class MoreGamesDownloader : MonoBehaviour
 
     public static void Init()
     {
+    	CheckForInitialSetup();
     }
 }
