@@ -110,6 +110,7 @@ public class GameController : MonoBehaviour
 			sharedInstance = this;
 		}
 		MoreGamesDownloader.Init();
+		Store.OnPurchaseComplete += Handle_OnPurchaseComplete;
 
 		//Adding events of joystick
 		joystick.OnJoystickStart += On_JoystickMoveStart;
@@ -166,6 +167,7 @@ public class GameController : MonoBehaviour
 		joystick.OnJoystickStart -= On_JoystickMoveStart;
 		joystick.OnJoystickMove -= On_JoystickMove;
 		joystick.OnJoystickEnd -= On_JoystickMoveEnd;
+		Store.OnPurchaseComplete -= Handle_OnPurchaseComplete;
 		onInitPlayer = null;
 		CancelInvoke();
 

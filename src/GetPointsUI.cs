@@ -81,5 +81,9 @@ public class GetPointsUI : BaseUIPanel
     public void OnShowRewardedVideoPressed()
     {
         PlayButtonClickSound();
+        if (AdManager.ShowRewardedVideo())
+        {
+            AdManager.RegisterRewardVideoCompletion(RewardedVideoComplete);
+        }
     }
 }

@@ -10,8 +10,9 @@ public class InAppButton : MonoBehaviour
 		this.inAppId = inAppId;
 	}
 
+	// Asks the store to buy the product; GameController grants it when the store answers paid.
 	public void OnPressed()
 	{
-		throw new System.NotImplementedException("Points and levels: buying " + inAppId + " from the app store");
+		Store.Buy(inAppId);
 	}
 }

@@ -11,6 +11,13 @@ public abstract class EngineTest : IDisposable
 	{
 		EngineHost.Reset();
 		PhotonNetwork.Reset();
+		Store.Reset();
+		AdManager.SetRewardedVideoAvailable(false);
+		// The game's static state, as a new process has it.
+		GameController.restartType = RestartType.kNone;
+		Controller.isBattlesMode = false;
+		Controller.gameModeType = Constants.GameModeType.kOffline;
+		MoreGamesDownloader.moreGamesData = new System.Collections.Generic.List<MoreGamesData>();
 		Application.persistentDataPath = dataPath;
 	}
 

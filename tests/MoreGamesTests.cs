@@ -10,12 +10,6 @@ public class MoreGamesTests : EngineTest
 	readonly StringWriter output = new StringWriter();
 	Commands host;
 
-	public MoreGamesTests()
-	{
-		// The list is static: a fresh process starts with none read.
-		MoreGamesDownloader.moreGamesData = new List<MoreGamesData>();
-	}
-
 	void Start()
 	{
 		EngineHost.Output = output;
