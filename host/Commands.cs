@@ -42,15 +42,17 @@ public class Commands
 			case "toggle": SetToggle(words.Length > 1 ? words[1] : "", arg); break;
 			case "joystick": Joystick(words); break;
 			case "key": Key(rest); break;
+			case "mouse": Mouse(words); break;
+			case "camera": CameraView(rest); break;
 			case "gui": GUI.Click(rest); Frame(); break;
 			case "wait": Wait(rest); break;
 			case "show": Show(); break;
 			case "objects": Objects(); break;
 			case "prefs": Prefs(); break;
 			case "scene": SceneManager.LoadScene(rest); Frame(); break;
-			case "remote": Out.WriteLine("remote players: not available yet"); break;
+			case "remote": if (Remote.Run(rest)) Frame(); break;
 			default:
-				Out.WriteLine("commands: press <Component>.<Method> [args] | toggle <name> on|off | joystick <x> <y> | joystick release | key <KeyCode> | gui <text> | wait <seconds> | show | objects | prefs | scene <name> | quit");
+				Out.WriteLine("commands: press <Component>.<Method> [args] | toggle <name> on|off | joystick <x> <y> | joystick release | key <KeyCode> | mouse down|up | mouse move <dx> <dy> | camera switch|reset | gui <text> | wait <seconds> | show | objects | prefs | scene <name> | quit");
 				break;
 		}
 	}
@@ -131,6 +133,46 @@ public class Commands
 		Frame();
 	}
 
+	// The left mouse button, held from `mouse down` to `mouse up`; `mouse move` is one frame's move of
+	// the mouse: the axes "Mouse X" and "Mouse Y" for that frame only.
+	void Mouse(string[] words)
+	{
+		float x, y;
+		if (words.Length == 2 && (words[1] == "down" || words[1] == "up"))
+			Input.SetMouseButton(0, words[1] == "down");
+		else if (words.Length == 4 && words[1] == "move" && float.TryParse(words[2], NumberStyles.Float, Inv, out x) && float.TryParse(words[3], NumberStyles.Float, Inv, out y))
+		{
+			Input.SetAxis("Mouse X", x);
+			Input.SetAxis("Mouse Y", y);
+			EngineHost.RunFrame();
+			Input.SetAxis("Mouse X", 0f);
+			Input.SetAxis("Mouse Y", 0f);
+			Report();
+			return;
+		}
+		else
+		{
+			Out.WriteLine("usage: mouse down|up | mouse move <dx> <dy>");
+			return;
+		}
+		Frame();
+	}
+
+	// The main camera's back and top views (KTCamera.SwitchCamera, ResetCamera): no control of the
+	// game's UI calls them, so the host does.
+	void CameraView(string what)
+	{
+		KTCamera cam = Camera.main ? Camera.main.GetComponent<KTCamera>() : null;
+		if (cam == null || (what != "switch" && what != "reset"))
+		{
+			Out.WriteLine(cam == null ? "no camera in this scene" : "usage: camera switch|reset");
+			return;
+		}
+		try { if (what == "switch") cam.SwitchCamera(); else cam.ResetCamera(); }
+		catch (Exception e) { Out.WriteLine(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); }
+		Frame();
+	}
+
 	void Wait(string seconds)
 	{
 		float s;
@@ -207,7 +249,11 @@ public class Commands
 		foreach (var b in UnityEngine.Object.FindObjectsOfType<UIProgressBar>()) meters.Add(b.name + " " + b.fillAmount.ToString("0.##", Inv));
 		if (meters.Count > 0) Out.WriteLine("meters: " + string.Join(", ", meters));
 		if (gc && gc.player) ShowPlayer(gc);
+		foreach (var f in UnityEngine.Object.FindObjectsOfType<FamilyMember>()) Out.WriteLine(FamilyScene.Describe(f));
 		Out.WriteLine("open: " + string.Join(", ", OpenPanels()) + (gc && gc.miniMap.activeInHierarchy ? ", mini map" : ""));
+		// The full map's icons, as FullScreenMap copies them from the mini map's items.
+		var mapIcons = UnityEngine.Object.FindObjectsOfType<bl_IconItem>().Select(i => i.GetComponent<Image>().sprite).Where(i => i != null).Select(i => i.name).ToList();
+		if (mapIcons.Count > 0) Out.WriteLine("map icons: " + string.Join(", ", mapIcons));
 		foreach (var kv in VisibleTexts(true)) Out.WriteLine("  " + Short(kv.Key) + ": " + (kv.Value.Length == 0 ? "(empty)" : kv.Value.Replace("\n", " / ")));
 		Out.WriteLine("buttons: " + string.Join(", ", Build.Controls.Where(kv => OnScreen(kv.Value.control)).Select(kv => kv.Key)));
 		Out.WriteLine("toggles: " + string.Join(", ", Build.Toggles.Where(kv => OnScreen(kv.Value)).Select(kv => kv.Key + (kv.Value.isOn ? " on" : " off"))));
@@ -221,9 +267,14 @@ public class Commands
 		AnimatorStateInfo anim = p.model.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
 		string animation = PlayerPrefab.StateNames.FirstOrDefault(n => anim.IsName(n)) ?? "?";
 		Out.WriteLine("player " + p.State + " at " + Vec(p.transform.position) + ", speed " + new Vector3(v.x, 0, v.z).magnitude.ToString("0.##", Inv)
-			+ (v.y != 0f ? ", rising " + v.y.ToString("0.##", Inv) : "") + ", animation " + animation);
+			+ (v.y != 0f ? ", rising " + v.y.ToString("0.##", Inv) : "") + ", animation " + animation
+			+ (p.isInvincible ? ", invincible (" + p.myRenderer[0].material.name + ")" : ""));
 		Transform cam = Camera.main ? Camera.main.transform : null;
-		if (cam) Out.WriteLine("camera at " + Vec(p.transform.InverseTransformPoint(cam.position)) + " from the player" + (cam.parent == p.transform ? ", riding with it" : ""));
+		if (cam) Out.WriteLine("camera at " + Vec(p.transform.InverseTransformPoint(cam.position)) + " from the player, turned " + Vec((Quaternion.Inverse(p.transform.rotation) * cam.rotation).eulerAngles) + (cam.parent == p.transform ? ", riding with it" : ""));
+		// The enemies within the area where they wake (60): state, health and how far.
+		var near = UnityEngine.Object.FindObjectsOfType<Enemy>().Select(e => (e, d: Vector3.Distance(e.transform.position, p.transform.position))).Where(x => x.d < 60f).OrderBy(x => x.d)
+			.Select(x => x.e.name + " " + x.e.State.ToString().Replace("kEnemy", "").ToLower() + " " + x.e.health + "/" + x.e.maxHealth + " " + x.d.ToString("0.#", Inv) + " away");
+		Out.WriteLine("enemies near: " + (near.Any() ? string.Join(", ", near) : "none"));
 	}
 
 	static string Vec(Vector3 p)

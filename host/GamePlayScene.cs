@@ -168,6 +168,27 @@ public static class GamePlayScene
 		matchMaker.gameObject.AddComponent<NetworkFoodConfigurer>();
 		matchMaker.matchMakerPopup = matchMakerPopup;
 		matchMaker.logText = Label("PhotonLog", canvas, "", false);
+		// The network enemies the master places as a match starts: a raptor and a deer in Resources, each
+		// with its PhotonView and NetworkEnemy, in turn on four points 25 ahead of the spawn row.
+		EngineHost.BeginAssets();
+		var networkRaptor = EnemyPrefabs.Build("Raptor", new Vector3(1.2f, 2f, 2.4f), 40, 60, 8, 300, true, true);
+		var networkDeer = EnemyPrefabs.Build("Deer", new Vector3(1f, 1.6f, 2f), 20, 30, 0, 350, false, true);
+		foreach (var prefab in new[] { networkRaptor, networkDeer })
+		{
+			prefab.AddComponent<PhotonView>();
+			prefab.AddComponent<NetworkEnemy>();
+		}
+		EngineHost.EndAssets();
+		EngineHost.RegisterAsset("Network/Raptor", networkRaptor);
+		EngineHost.RegisterAsset("Network/Deer", networkDeer);
+		var networkEnemies = matchMaker.gameObject.AddComponent<NetworkEnemyGenerator>();
+		networkEnemies.enemyPrefabNames = new[] { "Network/Raptor", "Network/Deer" };
+		networkEnemies.enemySpawnPoints = new Transform[4];
+		var networkEnemyPoints = Obj("NetworkEnemySpawnPoints").transform;
+		for (int i = 0; i < 4; i++)
+			networkEnemies.enemySpawnPoints[i] = At("NetworkEnemySpawnPoint" + (i + 1), new Vector3(i * 15 - 22.5f, 0, 25), networkEnemyPoints).transform;
+		// An online match's score goes to it when the match ends.
+		gc.scoringController = Obj("ScoringController").AddComponent<ScoringController>();
 
 		// ---- the menu ----
 		menuUI.gameUI = gameUI;
@@ -385,5 +406,50 @@ public static class GamePlayScene
 		gc.characterEditor = characterEditor;
 		gc.mapToggle = mapToggle;
 		gc.bossAndClanController = bossAndClan;
+		Enemies(gc.enemyGenerator, gc.amubshController, enemyArea.transform);
+		BossScene.Place(gc);
+		FoodScene.Place(gc);
+		QuestScene.Place(gc, magicTabs.pages[1].transform);
+		FamilyScene.Place(gc, bossAndClan);
+	}
+
+	// The enemies: the generator places raptors (they bite) and deer (they flee) 100 away, beyond the
+	// area where enemies wake (60); an ambush of three raptors comes 45 s into an adventure; two
+	// raptors stand near the spawn points (collider-trigger enemies that wake when the player is near).
+	static void Enemies(EnemyGenerator generator, AmbushController ambush, Transform enemyArea)
+	{
+		// The area waits below the land until it follows the player, so no enemy notices it in the
+		// menu (Enemy reads the player from its SmoothFollow's target).
+		enemyArea.position = new Vector3(0, -1000, 0);
+
+		int ground = (1 << LayerMask.NameToLayer("Terrain")) | (1 << LayerMask.NameToLayer("Water"));
+		EngineHost.BeginAssets();
+		var raptor = EnemyPrefabs.Build("Raptor", new Vector3(1.2f, 2f, 2.4f), 40, 60, 8, 300, true, true).GetComponent<Enemy>();
+		var deer = EnemyPrefabs.Build("Deer", new Vector3(1f, 1.6f, 2f), 20, 30, 0, 350, false, true).GetComponent<Enemy>();
+		EngineHost.EndAssets();
+
+		generator.enemyPlacementLayer = ground;
+		generator.placementDifference = 100f;
+		generator.landEnemyPrefabs = new[] { raptor, deer };
+		generator.waterEnemyPrefabs = new Enemy[0];
+		generator.maxEnemies = 4;
+		generator.generationInterval = 5f;
+
+		ambush.enemyPrefab = raptor;
+		ambush.count = 3;
+		ambush.delay = 45f;
+		ambush.distance = 30f;
+		ambush.groundLayer = ground;
+		ambush.notificationText = "伏击！";
+
+		// Behind the spawn points, about 40 away: they reach a player who stays put some 6 s after the
+		// camera has flown in.
+		foreach (var place in new[] { new Vector3(-10, 0, -40), new Vector3(10, 0, -40) })
+		{
+			var enemy = EnemyPrefabs.Build("Raptor", new Vector3(1.2f, 2f, 2.4f), 40, 60, 8, 300, true, false).GetComponent<Enemy>();
+			enemy.transform.position = place;
+			enemy.isColliderTriggerEnemy = true;
+			enemy.canColliderTriggerEnemyBeAttacked = true;
+		}
 	}
 }

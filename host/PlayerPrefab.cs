@@ -127,6 +127,8 @@ public static class PlayerPrefab
 		player.breathFireObj = breathFire;
 		player.myRenderer = new Renderer[] { mesh };
 		player.invincibilityMat = new Material { name = "Invincibility" };
+		// The spells: the effects handler and the balls and shots (MagicScene).
+		MagicScene.Equip(player);
 
 		root.AddComponent<PlayerActions>();
 		root.AddComponent<OfflinePlayerController>();

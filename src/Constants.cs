@@ -7,8 +7,11 @@ public static class Constants
 	// Enemy.Reset raises an enemy's maxHealth by this once: 80 becomes 120.
 	public const float maxHealthMult = 1.5f;
 
+	// A primary boss, or one fought again as a super boss (EnemyBoss).
 	public enum BossCategory
 	{
+		kBossNormal,
+		kBossSuper
 	}
 
 	public enum CameraState

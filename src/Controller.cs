@@ -232,6 +232,11 @@ public static class Controller
 		return AreAllEnemyClansDefeated();
 	}
 
+	public static bool IsEnemyClanKilled(int clanNumber)
+	{
+		return OfflineBossItem.IsBossKilled(clanTypes[clanNumber - 1], false);
+	}
+
 	// Clears every kill that OfflineBossItem recorded, plain and super, and every boss unlock
 	// (GameOverUI unlocks the spider boss again right after).
 	public static void ResetAllBosses()

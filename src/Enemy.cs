@@ -88,6 +88,7 @@ public class Enemy : MonoBehaviour
     public int instructionNumber;
 
     private bool isMaxHealthAdjusted = false;
+    private bool isDamageValueAdjusted = false;
 
     public float normalModelYPos;
     public float deathModelYPos;
@@ -1276,14 +1277,15 @@ public class Enemy : MonoBehaviour
         {
             damageValue = 0;
         }
-        else
+        else if (!isDamageValueAdjusted)
         {
             // diff is damageValue * -0.5, so subtracting it raises damage by half, truncated
             // toward zero: 10 gives diff -5 and damage 15, 7 gives diff -3.5 cast to -3 and damage
-            // 10. This runs on every Init, so a pooled enemy reused without restoring damageValue
-            // grows again each time.
+            // 10. This runs on the first Init only, so a pooled enemy that started at 10 keeps 15
+            // on every reuse.
             float diff = damageValue * -0.5f;
             damageValue -= (int)diff;
+            isDamageValueAdjusted = true;
         }
 
         if (ragdollSwitcher != null)

@@ -1,20 +1,29 @@
 using UnityEngine;
 
-// Marks an enemy as the boss of an enemy clan: its sound and its kill record.
+// Marks an enemy as the boss of an enemy clan: its sound and its kill (Enemy calls these as it
+// starts, notices the player and dies).
 public class EnemyClanBoss : MonoBehaviour
 {
+	// 1 to 3: the clan of BossType.kClan<n>.
+	public int clanNumber;
+
+	// A clan already defeated is hidden as its boss starts.
 	public void CheckIfKilled()
 	{
-		throw new System.NotImplementedException("Bosses and clans: hiding a clan boss already killed");
+		if (Controller.IsEnemyClanKilled(clanNumber))
+		{
+			gameObject.SetActive(false);
+		}
 	}
 
+	// Enemy's own KillEnemyClan records the clan and tells whether every clan is now defeated.
 	public void Killed()
 	{
-		throw new System.NotImplementedException("Bosses and clans: recording a clan boss kill");
+		SendMessage("KillEnemyClan", clanNumber);
 	}
 
 	public void PlayBossSound()
 	{
-		throw new System.NotImplementedException("Bosses and clans: the clan boss sound");
+		GameController.SharedController().soundManager.PlayBossSound();
 	}
 }

@@ -15,8 +15,10 @@ public class EnemyEatTransform : MonoBehaviour
 		canBeEaten = value;
 	}
 
+	// The carried body rides on the pickup point until KTPlayer.DroppedFood gives it another parent.
 	public void SetPickUpPosition(Transform pickUpTransform)
 	{
-		throw new System.NotImplementedException("Eating, drinking: the carried body following the pickup point");
+		transform.SetParent(pickUpTransform, true);
+		transform.localPosition = Vector3.zero;
 	}
 }

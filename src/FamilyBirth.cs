@@ -1,10 +1,14 @@
 using UnityEngine;
 
-// Added to a family member that gives birth; drives its animator and rigidbody meanwhile.
+// Added to the family leader that gives birth in front of the player (FamilyMember.PlaceInfrontOfPlayer,
+// which then turns the member's own controller off): it holds the member still where it was placed,
+// facing the player, in its idle pose.
 public class FamilyBirth : MonoBehaviour
 {
 	public void Init(Animator animator, Rigidbody body)
 	{
-		throw new System.NotImplementedException("Family members: giving birth");
+		body.velocity = Vector3.zero;
+		body.constraints = RigidbodyConstraints.FreezeAll;
+		animator.SetTrigger("Idle");
 	}
 }

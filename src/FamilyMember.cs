@@ -141,10 +141,8 @@ public class FamilyMember : MonoBehaviour
             speakSource.volume = Controller.GetSFXValue();
         }
 
-        // Events are unhooked a moment after start, including the volume and high-speed handlers.
-        // RegisterForVolumeEvents is never called here, so these handlers stay off unless
-        // registered from elsewhere.
-        Invoke("UnRegisterForEvents", 0.25f);
+        // The volume and high-speed handlers are hooked a moment after start (OnDestroy unhooks them).
+        Invoke("RegisterForVolumeEvents", 0.25f);
         Invoke("UpdateTexture", 0.25f);
         Invoke("UpdateTatoo", 0.25f);
     }

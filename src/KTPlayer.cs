@@ -1532,9 +1532,8 @@ public class KTPlayer : MonoBehaviour
 					isAnyHelping = true;
 			}
 
-			// No family is reported only when exactly four members refused and none is helping.
-			// Any other count reports help on.
-			helpType = (isAnyHelping) ? Constants.HelpState.kHelpOn : ((refuseCount == 4) ? Constants.HelpState.kHelpNoFamily : Constants.HelpState.kHelpOn);
+			// No family is reported when every member (or none at all) refused and none is helping.
+			helpType = (isAnyHelping) ? Constants.HelpState.kHelpOn : ((refuseCount == familyMembers.Count) ? Constants.HelpState.kHelpNoFamily : Constants.HelpState.kHelpOn);
 		}
 		return helpType;
 	}

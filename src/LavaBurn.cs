@@ -1,15 +1,15 @@
 using UnityEngine;
 
-// The burning sound of a lava patch while the player stands in it.
+// The burning sound of a lava patch while the player stands in it: the looping AudioSource on this object.
 public class LavaBurn : MonoBehaviour
 {
 	public void PlayBurnSound()
 	{
-		throw new System.NotImplementedException("Eating, drinking: the lava burn sound");
+		GetComponent<AudioSource>().Play();
 	}
 
 	public void StopBurnSound()
 	{
-		throw new System.NotImplementedException("Eating, drinking: stopping the lava burn sound");
+		GetComponent<AudioSource>().Stop();
 	}
 }

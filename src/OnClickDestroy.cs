@@ -23,8 +23,8 @@ public class OnClickDestroy : Photon.MonoBehaviour
     public IEnumerator DestroyRpc()
     {
         Destroy(this.gameObject);
-        // Waits one frame after Destroy before the view ID is released.
-        yield return 0;
+        // The view ID is released before the yield: the coroutine stops with its destroyed object.
         PhotonNetwork.UnAllocateViewID(photonView.viewID);
+        yield return 0;
     }
 }

@@ -92,6 +92,7 @@ public class OtherMagicItem : MonoBehaviour
             default:
                 break;
         }
+        GameController.SharedController().ShowAchNotification(pickupText + " 收集!", 20);
 
 
         GameController.SharedController().soundManager.PlayOtherMagicItemSound();

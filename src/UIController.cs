@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 // The game's entry to its UI: forwards each request to the menu or game panel that shows it.
@@ -209,18 +211,44 @@ public class UIController : MonoBehaviour
 		Messages.adText.gameObject.SetActive(false);
 	}
 
+	// The kill board of an online match, one line per player (by unique id), most kills first.
+	class PlayerScore
+	{
+		public string name;
+		public int kills;
+		public string uniqueId;
+	}
+
+	readonly List<PlayerScore> playerScores = new List<PlayerScore>();
+
 	public void AddPlayerScore(string playerName, int kills, string uniqueId)
 	{
-		throw new System.NotImplementedException("Online matches: the players' kill board");
+		PlayerScore score = playerScores.Find(s => s.uniqueId == uniqueId);
+		if (score == null)
+		{
+			score = new PlayerScore { uniqueId = uniqueId };
+			playerScores.Add(score);
+		}
+		score.name = playerName;
+		score.kills = kills;
+		ShowPlayerScores();
 	}
 
 	public void RemovePlayerScore(string uniqueId)
 	{
-		throw new System.NotImplementedException("Online matches: removing a player from the kill board");
+		playerScores.RemoveAll(s => s.uniqueId == uniqueId);
+		ShowPlayerScores();
 	}
 
+	// The player with the most kills (the first to reach them on a tie); null while the board is empty.
 	public string GetWinnerPlayerName()
 	{
-		throw new System.NotImplementedException("Online matches: the winner from the kill board");
+		PlayerScore winner = playerScores.OrderByDescending(s => s.kills).FirstOrDefault();
+		return winner != null ? winner.name : null;
+	}
+
+	void ShowPlayerScores()
+	{
+		uIHandler.gameUI.leaderboardText.text = string.Join("\n", playerScores.OrderByDescending(s => s.kills).Select(s => s.name + ": " + s.kills));
 	}
 }

@@ -3,13 +3,26 @@ using UnityEngine;
 // Water the player can drink from while standing in it (KTPlayer.water).
 public class Water : MonoBehaviour
 {
+	// How much of the thirst meter (full at 1) comes back each second of drinking.
+	public float refillPerSecond = 0.1f;
+
+	bool isDrinking;
+
 	public void StartDrink()
 	{
-		throw new System.NotImplementedException("Eating, drinking: drinking water");
+		isDrinking = true;
 	}
 
 	public void EndDrink()
 	{
-		throw new System.NotImplementedException("Eating, drinking: stopping drinking");
+		isDrinking = false;
+	}
+
+	void Update()
+	{
+		if (isDrinking)
+		{
+			GameController.SharedController().uiController.uIHandler.gameUI.thirstSlider.IncrementCurrentHealth(refillPerSecond * Time.deltaTime);
+		}
 	}
 }

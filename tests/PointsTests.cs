@@ -151,7 +151,8 @@ public class PointsTests : EngineTest
 		Controller.isBattlesMode = true;
 		GameOverThenPress("GameOverUI.OnRestartPressed");
 		Assert.Equal(1, KTPlayerPrefs.GetInt("RestartCount"));
-		// The battle itself is the "Bosses and clans" issue's.
-		Assert.Single(Regex.Matches(output.ToString(), "NotImplementedException: Bosses and clans: starting battle level 0"));
+		// Acted on once: the battle's clock runs and the type is cleared.
+		Assert.Equal(RestartType.kNone, GameController.restartType);
+		Assert.True(GameController.SharedController().uiController.uIHandler.gameUI.timeText.gameObject.activeInHierarchy);
 	}
 }

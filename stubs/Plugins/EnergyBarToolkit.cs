@@ -1,5 +1,5 @@
-// Stand-in for Energy Bar Toolkit: EnergyBar (keeps its values), FilledRendererUGUI (the bar's
-// colour) and MadPanel, plain components; nothing is drawn.
+// Stand-in for Energy Bar Toolkit: EnergyBar (keeps its values, the current one within 0 and the
+// maximum), FilledRendererUGUI (the bar's colour) and MadPanel, plain components; nothing is drawn.
 using UnityEngine;
 
 public class EnergyBar : MonoBehaviour
@@ -9,7 +9,7 @@ public class EnergyBar : MonoBehaviour
 
 	public void SetValueCurrent(int value)
 	{
-		valueCurrent = value;
+		valueCurrent = value < 0 ? 0 : value > valueMax ? valueMax : value;
 	}
 
 	public void SetValueMax(int value)

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: Camera, Renderer (MeshRenderer, SkinnedMeshRenderer), Light,
 // LightShadows, Projector. Plain: nothing is drawn; the camera does the projection for Screen's size;
-// a renderer is visible while it and its object are enabled and active, and sends OnBecameInvisible when it stops.
+// a renderer is visible while it and its object are enabled and active; it sends OnBecameVisible when it starts
+// and OnBecameInvisible when it stops.
 namespace UnityEngine
 {
 	public class Camera : Behaviour
@@ -73,7 +74,7 @@ namespace UnityEngine
 		bool m_WasVisible;
 
 		// Once per frame, from the frame loop: a renderer that was visible and no longer is (disabled, or its
-		// object deactivated) sends OnBecameInvisible to its object's scripts.
+		// object deactivated) sends OnBecameInvisible to its object's scripts, one that becomes visible OnBecameVisible.
 		internal static void UpdateVisibility()
 		{
 			foreach (Renderer r in s_Visible.ToArray())
@@ -89,6 +90,7 @@ namespace UnityEngine
 				{
 					r.m_WasVisible = true;
 					s_Visible.Add(r);
+					r.gameObject.SendMessage("OnBecameVisible");
 				}
 		}
 
