@@ -43,7 +43,6 @@ public class Commands
 			case "joystick": Joystick(words); break;
 			case "key": Key(rest); break;
 			case "mouse": Mouse(words); break;
-			case "camera": CameraView(rest); break;
 			case "gui": GUI.Click(rest); Frame(); break;
 			case "wait": Wait(rest); break;
 			case "show": Show(); break;
@@ -52,7 +51,7 @@ public class Commands
 			case "scene": SceneManager.LoadScene(rest); Frame(); break;
 			case "remote": if (Remote.Run(rest)) Frame(); break;
 			default:
-				Out.WriteLine("commands: press <Component>.<Method> [args] | toggle <name> on|off | joystick <x> <y> | joystick release | key <KeyCode> | mouse down|up | mouse move <dx> <dy> | camera switch|reset | gui <text> | wait <seconds> | show | objects | prefs | scene <name> | quit");
+				Out.WriteLine("commands: press <Component>.<Method> [args] | toggle <name> on|off | joystick <x> <y> | joystick release | key <KeyCode> | mouse down|up | mouse move <dx> <dy> | gui <text> | wait <seconds> | show | objects | prefs | scene <name> | quit");
 				break;
 		}
 	}
@@ -155,21 +154,6 @@ public class Commands
 			Out.WriteLine("usage: mouse down|up | mouse move <dx> <dy>");
 			return;
 		}
-		Frame();
-	}
-
-	// The main camera's back and top views (KTCamera.SwitchCamera, ResetCamera): no control of the
-	// game's UI calls them, so the host does.
-	void CameraView(string what)
-	{
-		KTCamera cam = Camera.main ? Camera.main.GetComponent<KTCamera>() : null;
-		if (cam == null || (what != "switch" && what != "reset"))
-		{
-			Out.WriteLine(cam == null ? "no camera in this scene" : "usage: camera switch|reset");
-			return;
-		}
-		try { if (what == "switch") cam.SwitchCamera(); else cam.ResetCamera(); }
-		catch (Exception e) { Out.WriteLine(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); }
 		Frame();
 	}
 

@@ -59,7 +59,11 @@ public static class EnemyPrefabs
 		enemy.lineCastEnd = lineCastEnd.transform;
 		enemy.attackClip = AudioClip.Create(name + "-Attack", 44100, 1, 44100, false);
 		enemy.deathClip = AudioClip.Create(name + "-Death", 44100, 1, 44100, false);
+		enemy.icon = new Sprite { name = name + "-Icon" };
 		root.AddComponent<EnemyEatTransform>();
+		// Online an enemy is shared through its view; offline Enemy removes NetworkEnemy itself.
+		root.AddComponent<PhotonView>();
+		root.AddComponent<NetworkEnemy>();
 		if (wanders) root.AddComponent<PhysicalIdleMovement>();
 		return root;
 	}

@@ -168,16 +168,11 @@ public static class GamePlayScene
 		matchMaker.gameObject.AddComponent<NetworkFoodConfigurer>();
 		matchMaker.matchMakerPopup = matchMakerPopup;
 		matchMaker.logText = Label("PhotonLog", canvas, "", false);
-		// The network enemies the master places as a match starts: a raptor and a deer in Resources, each
-		// with its PhotonView and NetworkEnemy, in turn on four points 25 ahead of the spawn row.
+		// The network enemies the master places as a match starts: a raptor and a deer in Resources, in
+		// turn on four points 25 ahead of the spawn row.
 		EngineHost.BeginAssets();
 		var networkRaptor = EnemyPrefabs.Build("Raptor", new Vector3(1.2f, 2f, 2.4f), 40, 60, 8, 300, true, true);
 		var networkDeer = EnemyPrefabs.Build("Deer", new Vector3(1f, 1.6f, 2f), 20, 30, 0, 350, false, true);
-		foreach (var prefab in new[] { networkRaptor, networkDeer })
-		{
-			prefab.AddComponent<PhotonView>();
-			prefab.AddComponent<NetworkEnemy>();
-		}
 		EngineHost.EndAssets();
 		EngineHost.RegisterAsset("Network/Raptor", networkRaptor);
 		EngineHost.RegisterAsset("Network/Deer", networkDeer);
@@ -336,6 +331,9 @@ public static class GamePlayScene
 		gameUI.pointsCollectedUI = Label("PointsCollectedText", g);
 		Button("MenuButton", g, "GameUI.OnMenuPressed", gameUI.OnMenuPressed);
 		Button("MapButton", g, "GameController.MapPressed", gc.MapPressed);
+		// The main camera's back and top views: KTCamera's handlers, called by nothing in the scripts.
+		Button("CameraSwitchButton", g, "KTCamera.SwitchCamera", ktCamera.SwitchCamera);
+		Button("CameraResetButton", g, "KTCamera.ResetCamera", ktCamera.ResetCamera);
 		Button("AttackButton", g, "GameUI.OnAttackPressed", gameUI.OnAttackPressed);
 		Button("JumpButton", g, "GameUI.OnJumpPressed", gameUI.OnJumpPressed);
 		gameUI.runButton = Button("RunButton", g, "GameUI.OnDoubleRunPressed", gameUI.OnDoubleRunPressed);

@@ -45,6 +45,7 @@ public static class PlayerPrefab
 	{
 		var root = Obj("Player");
 		root.tag = "Player";
+		root.layer = LayerMask.NameToLayer("Player");
 		var body = root.AddComponent<Rigidbody>();
 		body.constraints = RigidbodyConstraints.FreezeRotation;
 		// A heavy body, so the jump impulse (200) lifts it about a metre.
@@ -114,7 +115,8 @@ public static class PlayerPrefab
 		player.model = model;
 		player.terrainLayer = (1 << LayerMask.NameToLayer("Terrain")) | (1 << LayerMask.NameToLayer("Water"));
 		player.enemyLayer = 1 << LayerMask.NameToLayer("Enemy");
-		player.onlineEnemyLayer = 1 << LayerMask.NameToLayer("Enemy");
+		// Online, other players are hit too: the player stands on the Player layer.
+		player.onlineEnemyLayer = (1 << LayerMask.NameToLayer("Enemy")) | (1 << LayerMask.NameToLayer("Player"));
 		player.sphereRadius = 30f;
 		player.minYPos = -2f;
 		player.ragdollSwitcher = ragdollSwitcher;

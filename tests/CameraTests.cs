@@ -34,21 +34,21 @@ public class CameraTests : EngineTest
 		Assert.Equal(new Vector3(0, 3, -7), Camera.localPosition);
 
 		// A second switch while the camera turns is ignored.
-		host.Run("camera switch");
+		host.Run("press KTCamera.SwitchCamera");
 		host.Run("wait 0.3");
-		host.Run("camera switch");
+		host.Run("press KTCamera.SwitchCamera");
 		host.Run("wait 3");
 		Assert.Equal(new Vector3(0, 12, -4), Camera.localPosition);
 		Assert.Equal(60f, Camera.localEulerAngles.x, 0.01f);
 
-		host.Run("camera switch");
+		host.Run("press KTCamera.SwitchCamera");
 		host.Run("wait 3");
 		Assert.Equal(new Vector3(0, 3, -7), Camera.localPosition);
 
 		// A reset puts it behind the player at once.
-		host.Run("camera switch");
+		host.Run("press KTCamera.SwitchCamera");
 		host.Run("wait 0.5");
-		host.Run("camera reset");
+		host.Run("press KTCamera.ResetCamera");
 		Assert.Equal(new Vector3(0, 3, -7), Camera.localPosition);
 		Assert.Equal(12f, Camera.localEulerAngles.x, 0.01f);
 	}

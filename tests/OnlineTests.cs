@@ -75,6 +75,12 @@ public class OnlineTests : EngineTest
 		host.Run("wait 0.5");
 		Assert.Equal("Player: 0\nAnn: 0", Board);
 
+		// An attack reaches her when she stands in front of the player.
+		ann.transform.position = Game.player.transform.position + Game.player.transform.forward * 2;
+		host.Run("press GameUI.OnAttackPressed");
+		host.Run("wait 1");
+		Assert.Contains(PhotonNetwork.SentToOthers, m => m.StartsWith("RPC DoDamage") && m.Contains("view " + ann.photonView.viewID));
+
 		host.Run("remote leave Ann");
 		host.Run("wait 0.1");
 		Assert.Equal(1, PhotonNetwork.room.PlayerCount);
