@@ -7,8 +7,6 @@ using Xunit;
 // through the game's own kill path (Enemy.ApplyDamage, as a bite that kills).
 public class BossTests : EngineTest
 {
-	readonly StringWriter output = new StringWriter();
-	Commands host;
 
 	static readonly BossType[] Bosses = { BossType.kBoss1, BossType.kBoss2, BossType.kBoss3 };
 	static readonly BossType[] Clans = { BossType.kClan1, BossType.kClan2, BossType.kClan3 };
@@ -23,11 +21,7 @@ public class BossTests : EngineTest
 	void Load()
 	{
 		KTPlayerPrefs.SetInt("OfflineGameStart", 5);
-		EngineHost.Output = output;
-		Scenes.RegisterAll();
-		host = new Commands();
-		UnityEngine.SceneManagement.SceneManager.LoadScene("GamePlayScene");
-		host.Start();
+		StartHost();
 		host.Run("wait 1");
 	}
 

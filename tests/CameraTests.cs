@@ -6,8 +6,6 @@ using Xunit;
 // builds and the host's commands.
 public class CameraTests : EngineTest
 {
-	readonly StringWriter output = new StringWriter();
-	Commands host;
 
 	Transform Camera { get { return UnityEngine.Camera.main.transform; } }
 
@@ -16,11 +14,7 @@ public class CameraTests : EngineTest
 	{
 		KTPlayerPrefs.SetInt("OfflineGameStart", 5);
 		Application.persistentDataPath = dataPath;
-		EngineHost.Output = output;
-		Scenes.RegisterAll();
-		host = new Commands();
-		UnityEngine.SceneManagement.SceneManager.LoadScene("GamePlayScene");
-		host.Start();
+		StartHost();
 		host.Run("wait 1");
 		host.Run("press MainPageUI.OnOfflineGamePressed");
 		host.Run("press MainPageUI.OnStartOfflineGamePressed");

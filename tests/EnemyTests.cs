@@ -7,8 +7,6 @@ using Xunit;
 // the host's commands. The scene's two raptors by the spawn points wake once the camera has flown in.
 public class EnemyTests : EngineTest
 {
-	readonly StringWriter output = new StringWriter();
-	Commands host;
 
 	GameController Game { get { return GameController.SharedController(); } }
 	KTSlider Health { get { return Game.uiController.uIHandler.gameUI.healthSlider; } }
@@ -26,11 +24,7 @@ public class EnemyTests : EngineTest
 	void StartOffline()
 	{
 		KTPlayerPrefs.SetInt("OfflineGameStart", 5);
-		EngineHost.Output = output;
-		Scenes.RegisterAll();
-		host = new Commands();
-		UnityEngine.SceneManagement.SceneManager.LoadScene("GamePlayScene");
-		host.Start();
+		StartHost();
 		host.Run("wait 1");
 		host.Run("press MainPageUI.OnOfflineGamePressed");
 		host.Run("press MainPageUI.OnStartOfflineGamePressed");

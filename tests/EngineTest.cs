@@ -6,6 +6,18 @@ using UnityEngine;
 public abstract class EngineTest : IDisposable
 {
 	protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
+	protected readonly StringWriter output = new StringWriter();
+	protected Commands host;
+
+	// The host as a player starts it: GamePlayScene loaded, its commands ready, its output kept.
+	protected void StartHost()
+	{
+		EngineHost.Output = output;
+		Scenes.RegisterAll();
+		host = new Commands();
+		UnityEngine.SceneManagement.SceneManager.LoadScene("GamePlayScene");
+		host.Start();
+	}
 
 	protected EngineTest()
 	{

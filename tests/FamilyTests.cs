@@ -7,8 +7,6 @@ using Xunit;
 // the host builds and the host's commands.
 public class FamilyTests : EngineTest
 {
-	readonly StringWriter output = new StringWriter();
-	Commands host;
 
 	GameController Game { get { return GameController.SharedController(); } }
 	KTPlayer Player { get { return Game.player; } }
@@ -23,11 +21,7 @@ public class FamilyTests : EngineTest
 		KTPlayerPrefs.SetInt("OfflineGameStart", 5);
 		if (befriended)
 			Controller.MakeFamilyFriend(FamilyScene.FamilyNumber);
-		EngineHost.Output = output;
-		Scenes.RegisterAll();
-		host = new Commands();
-		UnityEngine.SceneManagement.SceneManager.LoadScene("GamePlayScene");
-		host.Start();
+		StartHost();
 		host.Run("wait 1");
 		host.Run("press MainPageUI.OnOfflineGamePressed");
 		host.Run("press MainPageUI.OnStartOfflineGamePressed");

@@ -6,8 +6,6 @@ using Xunit;
 // Eating, drinking, carrying food and lava, through the scene the host builds and the host's commands.
 public class FoodTests : EngineTest
 {
-	readonly StringWriter output = new StringWriter();
-	Commands host;
 
 	GameController Game { get { return GameController.SharedController(); } }
 	KTPlayer Player { get { return Game.player; } }
@@ -17,11 +15,7 @@ public class FoodTests : EngineTest
 	void StartOffline(bool alone = false)
 	{
 		KTPlayerPrefs.SetInt("OfflineGameStart", 5);
-		EngineHost.Output = output;
-		Scenes.RegisterAll();
-		host = new Commands();
-		UnityEngine.SceneManagement.SceneManager.LoadScene("GamePlayScene");
-		host.Start();
+		StartHost();
 		host.Run("wait 1");
 		host.Run("press MainPageUI.OnOfflineGamePressed");
 		host.Run("press MainPageUI.OnStartOfflineGamePressed");

@@ -8,8 +8,6 @@ using Xunit;
 // enemies are still far away then.
 public class MagicTests : EngineTest
 {
-	readonly StringWriter output = new StringWriter();
-	Commands host;
 
 	KTPlayer Player { get { return GameController.SharedController().player; } }
 	GameUI Game { get { return Object.FindObjectOfType<GameUI>(); } }
@@ -20,11 +18,7 @@ public class MagicTests : EngineTest
 		Application.persistentDataPath = dataPath;
 		KTPlayerPrefs.SetInt("OfflineGameStart", 5);
 		MagicSpellButton.UpdateMagicSpellCount(magic, count);
-		EngineHost.Output = output;
-		Scenes.RegisterAll();
-		host = new Commands();
-		UnityEngine.SceneManagement.SceneManager.LoadScene("GamePlayScene");
-		host.Start();
+		StartHost();
 		host.Run("wait 1");
 		host.Run("press MainPageUI.OnOfflineGamePressed");
 		host.Run("press MainPageUI.OnStartOfflineGamePressed");

@@ -7,17 +7,6 @@ using Xunit;
 // The more-games page, through the scene the host builds and the host's commands.
 public class MoreGamesTests : EngineTest
 {
-	readonly StringWriter output = new StringWriter();
-	Commands host;
-
-	void Start()
-	{
-		EngineHost.Output = output;
-		Scenes.RegisterAll();
-		host = new Commands();
-		UnityEngine.SceneManagement.SceneManager.LoadScene("GamePlayScene");
-		host.Start();
-	}
 
 	static string[] ButtonNames()
 	{
@@ -28,7 +17,7 @@ public class MoreGamesTests : EngineTest
 	[Fact]
 	public void TheFirstStartCopiesTheBundledListAndThePageShowsOneButtonPerGame()
 	{
-		Start();
+		StartHost();
 		host.Run("toggle toggle_moregames on");
 
 		Assert.Equal(new[] { "Turnip Lighthouse", "Marble Otter Rally", "Cobalt Kite Keeper" }, ButtonNames());
@@ -50,7 +39,7 @@ public class MoreGamesTests : EngineTest
 		Hashtable plist = new Hashtable();
 		Assert.False(PListManager.ParsePListFile(Path.Combine(Application.persistentDataPath, "MoreGames.plist"), ref plist));
 
-		Start();
+		StartHost();
 		host.Run("toggle toggle_moregames on");
 
 		Assert.True(Object.FindObjectOfType<MoreGamesPage>() != null);
@@ -60,7 +49,7 @@ public class MoreGamesTests : EngineTest
 	[Fact]
 	public void TheGameOverMoreGamesButtonBringsThePageUpAfterTheReload()
 	{
-		Start();
+		StartHost();
 		Object.FindObjectOfType<MenuUI>().gameOverUI.OnShowMoreGamesPressed();
 		host.Run("wait 0.1");
 

@@ -7,8 +7,6 @@ using Xunit;
 // Online matches over the PUN stand-in, through the scene the host builds and the host's commands.
 public class OnlineTests : EngineTest
 {
-	readonly StringWriter output = new StringWriter();
-	Commands host;
 
 	GameController Game { get { return GameController.SharedController(); } }
 	string Board { get { return Game.uiController.uIHandler.gameUI.leaderboardText.text; } }
@@ -16,11 +14,7 @@ public class OnlineTests : EngineTest
 	// Starts the host and presses online: the match maker connects, joins the lobby, finds no room and creates one.
 	void StartOnline()
 	{
-		EngineHost.Output = output;
-		Scenes.RegisterAll();
-		host = new Commands();
-		SceneManager.LoadScene("GamePlayScene");
-		host.Start();
+		StartHost();
 		host.Run("wait 1");
 		host.Run("press MainPageUI.OnOnlineGamePressed");
 		host.Run("wait 0.02");
@@ -120,11 +114,7 @@ public class OnlineTests : EngineTest
 	[Fact]
 	public void CloseOnThePopupAbandonsTheSearch()
 	{
-		EngineHost.Output = output;
-		Scenes.RegisterAll();
-		host = new Commands();
-		SceneManager.LoadScene("GamePlayScene");
-		host.Start();
+		StartHost();
 		host.Run("wait 1");
 		host.Run("press MainPageUI.OnOnlineGamePressed");
 		Assert.True(PhotonNetwork.insideLobby);

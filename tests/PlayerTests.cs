@@ -5,8 +5,6 @@ using Xunit;
 // The offline adventure's player, through the scene the host builds and the host's commands.
 public class PlayerTests : EngineTest
 {
-	readonly StringWriter output = new StringWriter();
-	Commands host;
 
 	KTPlayer Player { get { return GameController.SharedController().player; } }
 
@@ -15,11 +13,7 @@ public class PlayerTests : EngineTest
 	{
 		KTPlayerPrefs.SetInt("OfflineGameStart", earlierStarts);
 		Application.persistentDataPath = dataPath;
-		EngineHost.Output = output;
-		Scenes.RegisterAll();
-		host = new Commands();
-		UnityEngine.SceneManagement.SceneManager.LoadScene("GamePlayScene");
-		host.Start();
+		StartHost();
 		host.Run("wait 1");
 		host.Run("press MainPageUI.OnOfflineGamePressed");
 		host.Run("press MainPageUI.OnStartOfflineGamePressed");

@@ -7,17 +7,6 @@ using Xunit;
 // Points and levels, the 2x boost, the shop and the game over screen, through the host's scene.
 public class PointsTests : EngineTest
 {
-	readonly StringWriter output = new StringWriter();
-	Commands host;
-
-	void Start()
-	{
-		EngineHost.Output = output;
-		Scenes.RegisterAll();
-		host = new Commands();
-		UnityEngine.SceneManagement.SceneManager.LoadScene("GamePlayScene");
-		host.Start();
-	}
 
 	static GameObject Find(string name)
 	{
@@ -32,7 +21,7 @@ public class PointsTests : EngineTest
 	[Fact]
 	public void PointsAreDoubledWhileTheBoostRunsAndNotAfterItsExpiry()
 	{
-		Start();
+		StartHost();
 		GameController gc = GameController.SharedController();
 		Controller.UpdateCurrency(1000);
 		gc.UpdateData(1000);
@@ -53,7 +42,7 @@ public class PointsTests : EngineTest
 	[Fact]
 	public void ARewardedVideoMadeAvailableGrantsTheBoostAndTheCountdown()
 	{
-		Start();
+		StartHost();
 		host.Run("press MainPageUI.On2XPressed");
 		host.Run("press TwoButtonPopup.OnYesPressed");
 		Assert.Contains("Popup/MessageText: 没有可用的视频 / 请稍后再试。", output.ToString());
@@ -74,7 +63,7 @@ public class PointsTests : EngineTest
 	[Fact]
 	public void APaidPackGrantsItsPointsAndAnUnpaidOneNothing()
 	{
-		Start();
+		StartHost();
 		host.Run("press MainPageUI.OnGetPointsPressed");
 		host.Run("press GetPointsUI.OnPurchaseInApp2");
 		host.Run("press GetPointsUI.OnPurchaseInAppSpecial");
@@ -106,7 +95,7 @@ public class PointsTests : EngineTest
 	[Fact]
 	public void MoreGamesOpensThatPageAfterTheReloadOnce()
 	{
-		Start();
+		StartHost();
 		GameOverThenPress("GameOverUI.OnShowMoreGamesPressed");
 		Assert.True(Find("page_moregames").activeSelf);
 		Assert.False(Find("page_main").activeSelf);
@@ -121,7 +110,7 @@ public class PointsTests : EngineTest
 	[Fact]
 	public void ExitGoesBackToTheMenu()
 	{
-		Start();
+		StartHost();
 		GameOverThenPress("GameOverUI.OnExitPressed");
 		// The start loads the scene twice (MainPageUI's first reload), the exit once more.
 		Assert.Equal(3, Regex.Matches(output.ToString(), @"\[scene\] GamePlayScene").Count);
@@ -133,7 +122,7 @@ public class PointsTests : EngineTest
 	[Fact]
 	public void ARestartStartsANewOfflineGameAfterTheReload()
 	{
-		Start();
+		StartHost();
 		GameOverThenPress("GameOverUI.OnRestartPressed");
 		Assert.Equal(3, Regex.Matches(output.ToString(), @"\[scene\] GamePlayScene").Count);
 		GameController gc = GameController.SharedController();
@@ -147,7 +136,7 @@ public class PointsTests : EngineTest
 	[Fact]
 	public void ABattlesRestartStartsTheBattleLevelAfterTheReload()
 	{
-		Start();
+		StartHost();
 		Controller.isBattlesMode = true;
 		GameOverThenPress("GameOverUI.OnRestartPressed");
 		Assert.Equal(1, KTPlayerPrefs.GetInt("RestartCount"));

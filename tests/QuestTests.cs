@@ -5,8 +5,6 @@ using Xunit;
 // Quest items, through the scene the host builds and the host's commands: the player walks into each.
 public class QuestTests : EngineTest
 {
-	readonly StringWriter output = new StringWriter();
-	Commands host;
 
 	KTPlayer Player { get { return GameController.SharedController().player; } }
 	Camera CutSceneCamera { get { return GameController.SharedController().cutSceneCamera; } }
@@ -20,11 +18,7 @@ public class QuestTests : EngineTest
 	{
 		KTPlayerPrefs.SetInt("OfflineGameStart", 5);
 		Controller.UpdateCurrency(100000);
-		EngineHost.Output = output;
-		Scenes.RegisterAll();
-		host = new Commands();
-		UnityEngine.SceneManagement.SceneManager.LoadScene("GamePlayScene");
-		host.Start();
+		StartHost();
 		host.Run("wait 1");
 		host.Run("press MainPageUI.OnOfflineGamePressed");
 		host.Run("press MainPageUI.OnStartOfflineGamePressed");
@@ -164,11 +158,7 @@ public class QuestTests : EngineTest
 		KTPlayerPrefs.SetInt("Potion_kRed", 1);
 		KTPlayerPrefs.SetInt("Key_kGold", 1);
 		KTPlayerPrefs.SetInt("OtherMagicItem_kCauldronBlue", 1);
-		EngineHost.Output = output;
-		Scenes.RegisterAll();
-		host = new Commands();
-		UnityEngine.SceneManagement.SceneManager.LoadScene("GamePlayScene");
-		host.Start();
+		StartHost();
 		host.Run("wait 1");
 		foreach (string name in new[] { "BlackBook", "BookGuard", "PotionNymph", "KeyNymph", "Cauldron" })
 			Assert.Null(Item(name));

@@ -7,17 +7,6 @@ using Xunit;
 // The start and the main menu, through the scene the host builds and the host's commands.
 public class StartTests : EngineTest
 {
-	readonly StringWriter output = new StringWriter();
-	Commands host;
-
-	void Start()
-	{
-		EngineHost.Output = output;
-		Scenes.RegisterAll();
-		host = new Commands();
-		UnityEngine.SceneManagement.SceneManager.LoadScene("GamePlayScene");
-		host.Start();
-	}
 
 	static GameObject Page(string name)
 	{
@@ -33,7 +22,7 @@ public class StartTests : EngineTest
 		PlayerPrefs.Save();
 		Application.persistentDataPath = dataPath;
 
-		Start();
+		StartHost();
 
 		MainPageUI page = Object.FindObjectOfType<MainPageUI>();
 		Assert.Equal(new[] { "Ann", "3", "2,500" }, new[] { page.nameTextField.text, page.levelText.text, page.totalAdventurePointsText.text });
@@ -48,7 +37,7 @@ public class StartTests : EngineTest
 	[Fact]
 	public void AnEditedNameIsSavedAndABlankOneIsIgnored()
 	{
-		Start();
+		StartHost();
 		host.Run("press MainPageUI.OnEndEditName Rex");
 		host.Run("press MainPageUI.OnEndEditName");
 		host.Run("show");
@@ -61,7 +50,7 @@ public class StartTests : EngineTest
 	[Fact]
 	public void ThePageTogglesSwitchPagesAndTheMapPageShowsTheFullMap()
 	{
-		Start();
+		StartHost();
 		host.Run("toggle toggle_map on");
 		Assert.True(Page("page_map").activeSelf);
 		Assert.False(Page("page_main").activeSelf);
