@@ -183,10 +183,18 @@ public class Commands
 	{
 		var found = new Dictionary<string, string>();
 		foreach (var t in UnityEngine.Object.FindObjectsOfType<Text>())
-			if (t.enabled && (withEmpty || !string.IsNullOrEmpty(t.text))) found[Build.PathOf(t.transform)] = t.text;
+			if (t.enabled && (withEmpty || !string.IsNullOrEmpty(t.text))) Put(found, Build.PathOf(t.transform), t.text);
 		foreach (var f in UnityEngine.Object.FindObjectsOfType<InputField>())
-			if (f.enabled) found[Build.PathOf(f.transform)] = f.text;
+			if (f.enabled) Put(found, Build.PathOf(f.transform), f.text);
 		return found;
+	}
+
+	// Texts on copies of one prefab share a path: the second is "path #2", and so on.
+	static void Put(Dictionary<string, string> found, string path, string text)
+	{
+		string key = path;
+		for (int i = 2; found.ContainsKey(key); i++) key = path + " #" + i;
+		found[key] = text;
 	}
 
 	static List<string> OpenPanels()
