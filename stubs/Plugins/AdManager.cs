@@ -8,22 +8,11 @@ public static class AdManager
 	public static bool duringGamePlay;
 
 	static bool rewardedVideoAvailable;
-	static Action rewardVideoCompletion;
 
 	// Stand-in's own: makes a rewarded video available (or not) to ShowRewardedVideo.
 	public static void SetRewardedVideoAvailable(bool available)
 	{
 		rewardedVideoAvailable = available;
-	}
-
-	// Stand-in's own: the shown video plays to its end, which runs the registered completion.
-	public static void FinishRewardedVideo()
-	{
-		Debug.Log("AdManager: rewarded video finished");
-		if (rewardVideoCompletion != null)
-		{
-			rewardVideoCompletion();
-		}
 	}
 
 	// Answers whether a video was shown.
@@ -36,12 +25,10 @@ public static class AdManager
 	public static void RegisterRewardVideoCompletion(Action completion)
 	{
 		Debug.Log("AdManager: RegisterRewardVideoCompletion");
-		rewardVideoCompletion = completion;
 	}
 
 	public static void UnRegisterRewardVideoCompletion()
 	{
 		Debug.Log("AdManager: UnRegisterRewardVideoCompletion");
-		rewardVideoCompletion = null;
 	}
 }

@@ -96,9 +96,4 @@ public class PhotonStream
 	{
 		return data.Dequeue();
 	}
-
-	public object[] ToArray()
-	{
-		return data.ToArray();
-	}
 }

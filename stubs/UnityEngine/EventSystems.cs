@@ -4,6 +4,5 @@ namespace UnityEngine.EventSystems
 {
 	public class PointerEventData
 	{
-		public Vector2 position;
 	}
 }

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: Input, Touch, TouchPhase, KeyCode. Plain: keys, mouse and touches
-// come only from the host, through the setters marked as the stand-in's own.
+// Stand-in for the Unity engine: Input, Touch, TouchPhase, KeyCode. Plain: keys and mouse come only
+// from the host, through the setters marked as the stand-in's own; there are never any touches.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -77,12 +77,6 @@ namespace UnityEngine
 				mouseButtons.Add(button);
 			else
 				mouseButtons.Remove(button);
-		}
-
-		// Stand-in's own (host): the touches on the screen until set again (none: no arguments).
-		public static void SetTouches(params Touch[] current)
-		{
-			touches = (Touch[])current.Clone();
 		}
 
 		// Fresh state (for EngineHost.Reset): no input at all.

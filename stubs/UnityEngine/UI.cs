@@ -14,13 +14,6 @@ namespace UnityEngine.UI
 	public class Image : MonoBehaviour
 	{
 		public Sprite sprite;
-		[SerializeField] float fill = 1f;
-
-		public float fillAmount
-		{
-			get { return fill; }
-			set { fill = value < 0f ? 0f : (value > 1f ? 1f : value); }
-		}
 	}
 
 	public class Button : MonoBehaviour

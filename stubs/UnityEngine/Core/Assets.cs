@@ -14,7 +14,6 @@ namespace UnityEngine
 
 		static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static Object Load(string path, Type systemTypeInstance)
 		{
@@ -33,7 +32,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
 		public static T[] LoadAll<T>(string path) where T : Object
 		{
 			return Array.ConvertAll(LoadAll(path, typeof(T)), o => (T)o);
@@ -95,7 +93,6 @@ namespace UnityEngine
 	{
 		readonly byte[] m_Bytes;
 		internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
-		public string text { get { return Encoding.UTF8.GetString(m_Bytes); } }
 		public byte[] bytes { get { return (byte[])m_Bytes.Clone(); } }
 	}
 

@@ -112,8 +112,6 @@ namespace UnityEngine
 		public static void BeginAssets() { s_AssetMode = true; }
 		public static void EndAssets() { s_AssetMode = false; }
 
-		public static bool IsAsset(Object obj) { return obj.m_IsAsset; }
-
 		// Forgets every object, asset, scene, timer and saved-in-memory preference; the clock starts again at 0.
 		public static void Reset()
 		{

@@ -10,9 +10,7 @@ namespace UnityEngine
 		internal const float Rad2Deg = (float)(180.0 / Math.PI);
 
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int i) { return Math.Abs(i); }
 		public static float Clamp(float value, float min, float max) { return value < min ? min : (value > max ? max : value); }
-		public static int Clamp(int value, int min, int max) { return value < min ? min : (value > max ? max : value); }
 	}
 
 	public struct Vector2
@@ -33,7 +31,6 @@ namespace UnityEngine
 	{
 		public float x, y, z;
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
 		public float this[int i]
 		{
 			get { return i == 0 ? x : (i == 1 ? y : z); }
@@ -281,9 +278,6 @@ namespace UnityEngine
 		public Vector3 center;
 		public Vector3 extents;
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-		public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
-		public Vector3 min { get { return center - extents; } }
-		public Vector3 max { get { return center + extents; } }
 	}
 
 	// Seeded afresh by EngineHost.Reset, so a run repeats itself.
