@@ -404,17 +404,21 @@ public static class GamePlayScene
 		gc.characterEditor = characterEditor;
 		gc.mapToggle = mapToggle;
 		gc.bossAndClanController = bossAndClan;
-		Enemies(gc.enemyGenerator, gc.amubshController, enemyArea.transform);
+		// The offline world's items and the enemies standing in it wait under one parent, which an offline
+		// start shows (GameController.InitializePlayer) and the way back to the menu hides.
+		gc.magicItemsParent = Obj("MagicItems");
+		Enemies(gc.enemyGenerator, gc.amubshController, enemyArea.transform, gc.magicItemsParent.transform);
 		BossScene.Place(gc);
 		FoodScene.Place(gc);
 		QuestScene.Place(gc, magicTabs.pages[1].transform);
 		FamilyScene.Place(gc, bossAndClan);
+		gc.magicItemsParent.SetActive(false);
 	}
 
 	// The enemies: the generator places raptors (they bite) and deer (they flee) 100 away, beyond the
 	// area where enemies wake (60); an ambush of three raptors comes 45 s into an adventure; two
 	// raptors stand near the spawn points (collider-trigger enemies that wake when the player is near).
-	static void Enemies(EnemyGenerator generator, AmbushController ambush, Transform enemyArea)
+	static void Enemies(EnemyGenerator generator, AmbushController ambush, Transform enemyArea, Transform offlineWorld)
 	{
 		// The area waits below the land until it follows the player, so no enemy notices it in the
 		// menu (Enemy reads the player from its SmoothFollow's target).
@@ -444,7 +448,7 @@ public static class GamePlayScene
 		// camera has flown in.
 		foreach (var place in new[] { new Vector3(-10, 0, -40), new Vector3(10, 0, -40) })
 		{
-			var enemy = EnemyPrefabs.Build("Raptor", new Vector3(1.2f, 2f, 2.4f), 40, 60, 8, 300, true, false).GetComponent<Enemy>();
+			var enemy = EnemyPrefabs.Build("Raptor", new Vector3(1.2f, 2f, 2.4f), 40, 60, 8, 300, true, false, false, offlineWorld).GetComponent<Enemy>();
 			enemy.transform.position = place;
 			enemy.isColliderTriggerEnemy = true;
 			enemy.canColliderTriggerEnemyBeAttacked = true;

@@ -18,7 +18,7 @@ public static class QuestScene
 
 	public static void Place(GameController gc, Transform itemsPage)
 	{
-		var parent = Obj("QuestItems").transform;
+		var parent = Obj("QuestItems", gc.magicItemsParent.transform).transform;
 		EngineHost.BeginAssets();
 		var mapGraphic = Obj("MapItemGraphic");
 		EngineHost.EndAssets();

@@ -160,13 +160,6 @@ public class QuestTests : EngineTest
 		KTPlayerPrefs.SetInt("OtherMagicItem_kCauldronBlue", 1);
 		StartHost();
 		host.Run("wait 1");
-		foreach (string name in new[] { "BlackBook", "BookGuard", "PotionNymph", "KeyNymph", "Cauldron" })
-			Assert.Null(Item(name));
-		// The gem's guards stay, put away; the points nymph stays.
-		foreach (Enemy guard in Object.FindObjectOfType<GemPlacer>().enemies)
-			Assert.False(guard.gameObject.activeSelf);
-		Assert.NotNull(Item("PointsNymph"));
-
 		host.Run("press MainPageUI.OnMagicPressed");
 		host.Run("toggle toggle_items on");
 		Assert.True(Build.Toggles["toggle_book_kBlack"].isOn);
@@ -175,6 +168,18 @@ public class QuestTests : EngineTest
 		Assert.True(Build.Toggles["toggle_key_kGold"].isOn);
 		Assert.True(Build.Toggles["toggle_item_kCauldronBlue"].isOn);
 		Assert.False(Build.Toggles["toggle_item_kClawRed"].isOn);
+
+		// The items show with an offline adventure, without those collected.
+		host.Run("toggle toggle_main on");
+		host.Run("press MainPageUI.OnOfflineGamePressed");
+		host.Run("press MainPageUI.OnStartOfflineGamePressed");
+		host.Run("wait 1");
+		foreach (string name in new[] { "BlackBook", "BookGuard", "PotionNymph", "KeyNymph", "Cauldron" })
+			Assert.Null(Item(name));
+		// The gem's guards stay, put away; the points nymph stays.
+		foreach (Enemy guard in Object.FindObjectOfType<GemPlacer>().enemies)
+			Assert.False(guard.gameObject.activeSelf);
+		Assert.NotNull(Item("PointsNymph"));
 	}
 
 	[Fact]
