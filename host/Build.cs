@@ -74,6 +74,18 @@ public static class Build
 		return b;
 	}
 
+	// A row of choices whose button n runs action(n - 1); `press handler n` taps it.
+	public static void Choices(string name, Transform parent, string handler, int count, Action<int> action)
+	{
+		var row = Ui(name, parent);
+		Controls[handler] = new Control { control = row.transform, tap = arg =>
+		{
+			int n;
+			if (int.TryParse(arg, out n) && n >= 1 && n <= count) action(n - 1);
+			else EngineHost.Output.WriteLine("usage: press " + handler + " <1 to " + count + ">");
+		} };
+	}
+
 	// A second handler on a control (a hold button's release, as an EventTrigger would send it).
 	public static void Also(Component control, string handler, Action action)
 	{

@@ -236,6 +236,7 @@ public class Commands
 			+ (Time.timeScale == 0f ? ", paused" : "") + (gc ? ", state " + gc.GameState + (gc.ShowingMap ? ", showing the map" : "") : ""));
 		Out.WriteLine("name " + Controller.GetUserName() + ", level " + Controller.GetLevel() + ", points " + Controller.GetCurrency().ToString("n0", Inv)
 			+ " (total " + Controller.GetTotalCurrency().ToString("n0", Inv) + ")");
+		if (gc) Out.WriteLine("chosen skin " + gc.characterEditor.mats[Controller.GetTextureIndex(0)].name + ", tattoo " + gc.characterEditor.tatooTextures[Controller.GetTatooIndex(0)].name);
 		var meters = new List<string>();
 		foreach (var s in UnityEngine.Object.FindObjectsOfType<KTSlider>()) meters.Add(s.name + " " + s.CurrentValue.ToString("0.##", Inv));
 		foreach (var b in UnityEngine.Object.FindObjectsOfType<UIProgressBar>()) meters.Add(b.name + " " + b.fillAmount.ToString("0.##", Inv));
@@ -261,6 +262,8 @@ public class Commands
 		Out.WriteLine("player " + p.State + " at " + Vec(p.transform.position) + ", speed " + new Vector3(v.x, 0, v.z).magnitude.ToString("0.##", Inv)
 			+ (v.y != 0f ? ", rising " + v.y.ToString("0.##", Inv) : "") + ", animation " + animation
 			+ (p.isInvincible ? ", invincible (" + p.myRenderer[0].material.name + ")" : ""));
+		Texture tatoo = p.myRenderer[0].materials[p.tatooMatIndex].mainTexture;
+		Out.WriteLine("player wears skin " + p.myRenderer[0].material.name + ", tattoo " + (tatoo ? tatoo.name : "none"));
 		Transform cam = Camera.main ? Camera.main.transform : null;
 		if (cam) Out.WriteLine("camera at " + Vec(p.transform.InverseTransformPoint(cam.position)) + " from the player, turned " + Vec((Quaternion.Inverse(p.transform.rotation) * cam.rotation).eulerAngles) + (cam.parent == p.transform ? ", riding with it" : ""));
 		// The enemies within the area where they wake (60): state, health and how far.

@@ -141,6 +141,9 @@ public static class GamePlayScene
 			characterEditor.mats[i] = new Material { name = "Skin" + (i + 1) };
 			characterEditor.tatooTextures[i] = new Texture { name = "Tatoo" + (i + 1) };
 		}
+		Choices("Skins", characterEditor.transform, "CharacterEditor.OnSkinPressed", 3, characterEditor.OnSkinPressed);
+		Choices("Tatoos", characterEditor.transform, "CharacterEditor.OnTatooPressed", 3, characterEditor.OnTatooPressed);
+		Button("CloseButton", characterEditor.transform, "CharacterEditor.OnClosePressed", characterEditor.OnClosePressed);
 
 		// The full map: shown with the menu's map page.
 		var fullMap = Panel("FullScreenMap", canvas, false).AddComponent<FullScreenMap>();

@@ -327,6 +327,16 @@ public static class Controller
 		return KTPlayerPrefs.GetInt("TatooIndex_" + character);
 	}
 
+	public static void SetTextureIndex(int character, int index)
+	{
+		KTPlayerPrefs.SetInt("TextureIndex_" + character, index);
+	}
+
+	public static void SetTatooIndex(int character, int index)
+	{
+		KTPlayerPrefs.SetInt("TatooIndex_" + character, index);
+	}
+
 	// A random start (or idle) sound of count.
 	public static int GetStartClipIndex(int count)
 	{

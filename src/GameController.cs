@@ -969,7 +969,8 @@ public class GameController : MonoBehaviour
 
 		if (player)
 		{
-			player.UpdateMaterial(0);
+			player.UpdateMaterial(Controller.GetTextureIndex(0));
+			player.UpdateTatoo(Controller.GetTatooIndex(0));
 		}
 	}
 

@@ -1,0 +1,29 @@
+using UnityEngine;
+using Xunit;
+
+// The menus: the character editor, the map opened from the game, the upgrades page.
+public class MenuTests : EngineTest
+{
+
+	void Run(params string[] lines)
+	{
+		foreach (string line in lines) host.Run(line);
+	}
+
+	void StartOffline()
+	{
+		Run("wait 1", "press MainPageUI.OnOfflineGamePressed", "press MainPageUI.OnStartOfflineGamePressed", "wait 2");
+	}
+
+	[Fact]
+	public void TheEditorsChoiceIsSavedAndWornInTheNextGame()
+	{
+		StartHost();
+		Run("press MainPageUI.OnEditorPressed", "press CharacterEditor.OnSkinPressed 2", "press CharacterEditor.OnTatooPressed 3", "press CharacterEditor.OnClosePressed");
+		StartOffline();
+		host.Run("show");
+		Assert.Contains("player wears skin Skin2, tattoo Tatoo3", output.ToString());
+		Application.persistentDataPath = dataPath;
+		Assert.Equal(new[] { 1, 2 }, new[] { Controller.GetTextureIndex(0), Controller.GetTatooIndex(0) });
+	}
+}
