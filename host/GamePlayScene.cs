@@ -145,8 +145,8 @@ public static class GamePlayScene
 		Choices("Tatoos", characterEditor.transform, "CharacterEditor.OnTatooPressed", 3, characterEditor.OnTatooPressed);
 		Button("CloseButton", characterEditor.transform, "CharacterEditor.OnClosePressed", characterEditor.OnClosePressed);
 
-		// The full map: shown with the menu's map page.
-		var fullMap = Panel("FullScreenMap", canvas, false).AddComponent<FullScreenMap>();
+		// The full map: shown with the menu's map page, and hidden with the menu.
+		var fullMap = Panel("FullScreenMap", menuUI.transform, false).AddComponent<FullScreenMap>();
 		var icons = Ui("Icons", fullMap.transform).GetComponent<RectTransform>();
 		icons.sizeDelta = new Vector2(800, 600);
 		fullMap.iconsParent = icons;
@@ -155,7 +155,7 @@ public static class GamePlayScene
 		EngineHost.BeginAssets();
 		var iconPrefab = Ui("MapIcon", null).AddComponent<bl_IconItem>();
 		iconPrefab.gameObject.AddComponent<Image>();
-		iconPrefab.InfoText = Label("InfoText", iconPrefab.transform);
+		iconPrefab.InfoText = Label("InfoText", iconPrefab.transform, "", false);
 		EngineHost.EndAssets();
 		fullMap.buttonItemPrefab = iconPrefab;
 
@@ -333,7 +333,8 @@ public static class GamePlayScene
 		gameUI.timeText = Label("TimeText", g);
 		gameUI.pointsCollectedUI = Label("PointsCollectedText", g);
 		Button("MenuButton", g, "GameUI.OnMenuPressed", gameUI.OnMenuPressed);
-		Button("MapButton", g, "GameController.MapPressed", gc.MapPressed);
+		// The map opens the in-game menu, with its close, on the map page.
+		Button("MapButton", g, "GameController.MapPressed", gc.MapPressed).onClick.AddListener(menuUI.OnGameMenuPressed);
 		// The main camera's back and top views: KTCamera's handlers, called by nothing in the scripts.
 		Button("CameraSwitchButton", g, "KTCamera.SwitchCamera", ktCamera.SwitchCamera);
 		Button("CameraResetButton", g, "KTCamera.ResetCamera", ktCamera.ResetCamera);

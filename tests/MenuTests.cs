@@ -26,4 +26,17 @@ public class MenuTests : EngineTest
 		Application.persistentDataPath = dataPath;
 		Assert.Equal(new[] { 1, 2 }, new[] { Controller.GetTextureIndex(0), Controller.GetTatooIndex(0) });
 	}
+
+	[Fact]
+	public void TheMapOpenedFromTheGameClosesBackToTheGame()
+	{
+		StartHost();
+		StartOffline();
+		GameController gc = GameController.SharedController();
+		host.Run("press GameController.MapPressed");
+		Assert.True(gc.fullMiniMap.activeInHierarchy);
+		host.Run("press MenuUI.OnClosePressed");
+		Assert.False(gc.fullMiniMap.activeInHierarchy);
+		Assert.True(gc.gameUI.activeSelf && gc.miniMap.activeInHierarchy);
+	}
 }
