@@ -10,6 +10,12 @@ public class UpgradesUI : MonoBehaviour
 	public Text speedText;
 	public Text staminaText;
 
+	// Refreshed every time the page is shown, as the sibling pages are.
+	void OnEnable()
+	{
+		UpdateUI();
+	}
+
 	public void Init()
 	{
 		UpdateUI();

@@ -39,4 +39,16 @@ public class MenuTests : EngineTest
 		Assert.False(gc.fullMiniMap.activeInHierarchy);
 		Assert.True(gc.gameUI.activeSelf && gc.miniMap.activeInHierarchy);
 	}
+
+	[Fact]
+	public void TheUpgradesPageShowsALevelUpFromTheGame()
+	{
+		StartHost();
+		StartOffline();
+		Controller.UpdateCurrency(1000);
+		GameController.SharedController().UpdateData(1000);
+		Run("press GameUI.OnMenuPressed", "toggle toggle_upgrades on");
+		UpgradesUI page = Object.FindObjectOfType<UpgradesUI>();
+		Assert.Equal(new[] { "2", "110", "25" }, new[] { page.levelText.text, page.strengthText.text, page.attackText.text });
+	}
 }
