@@ -85,5 +85,9 @@ public class GetPointsUI : BaseUIPanel
         {
             AdManager.RegisterRewardVideoCompletion(RewardedVideoComplete);
         }
+        else
+        {
+            menuUI.ShowPopup("没有可用的视频\n请稍后再试。", menuUI.HidePopup);
+        }
     }
 }
