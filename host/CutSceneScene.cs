@@ -17,13 +17,13 @@ public static class CutSceneScene
 		camera.transform.position = new Vector3(0, 2, -8);
 
 		var canvas = new GameObject("Canvas");
-		var popup = Panel("Share Popup", canvas).AddComponent<Popup>();
-		popup.messageText = Panel("Message", popup.gameObject).AddComponent<Text>();
+		var popup = global::Build.Panel("Share Popup", canvas.transform, true).AddComponent<Popup>();
+		popup.messageText = global::Build.Add<Text>("Message", popup.transform);
 		popup.okButton = Button("Ok Button", popup.gameObject, "Popup.OnOkPressed", popup.OnOkPressed);
 		popup.yesButton = Button("Yes Button", popup.gameObject, "Popup.OnYesPressed", popup.OnYesPressed);
 		popup.noButton = Button("No Button", popup.gameObject, "Popup.OnNoPressed", popup.OnNoPressed);
 		popup.gameObject.SetActive(false);
-		var fade = Panel("Fade", canvas).AddComponent<FadeInFadeOut>();
+		var fade = global::Build.Panel("Fade", canvas.transform, true).AddComponent<FadeInFadeOut>();
 		fade.gameObject.SetActive(false);
 
 		var go = new GameObject("CutSceneController");
@@ -31,9 +31,9 @@ public static class CutSceneScene
 		controller.backgroundSource = go.AddComponent<AudioSource>();
 		controller.backgroundSource.playOnAwake = false;
 		controller.backgroundSource.loop = true;
-		controller.messageText = Panel("Caption", canvas).AddComponent<Text>();
-		controller.messageMiddleText = Panel("Middle Caption", canvas).AddComponent<Text>();
-		controller.badgeImage = Panel("Badge", canvas).AddComponent<Image>();
+		controller.messageText = global::Build.Add<Text>("Caption", canvas.transform);
+		controller.messageMiddleText = global::Build.Add<Text>("Middle Caption", canvas.transform);
+		controller.badgeImage = global::Build.Add<Image>("Badge", canvas.transform);
 		controller.badgeImage.sprite = new Sprite { name = "Badge" };
 		controller.popup = popup;
 		controller.fadeUI = fade;
@@ -76,13 +76,6 @@ public static class CutSceneScene
 				soundClip = Clip("Chapter 2 Background", 60f)
 			}
 		};
-	}
-
-	static GameObject Panel(string name, GameObject parent)
-	{
-		var go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		return go;
 	}
 
 	static GameObject Button(string name, GameObject parent, string handler, System.Action onClick)
