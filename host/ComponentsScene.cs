@@ -45,6 +45,7 @@ public static class ComponentsScene
 		Place("Start Delete", 6, 4).AddComponent<OnStartDelete>();
 		Place("Prefab Link", 8, 4).AddComponent<BreakPrefabConnection>();
 
+		global::Build.At("Ground", new Vector3(0, -0.5f, 0)).AddComponent<BoxCollider>().size = new Vector3(200, 1, 200);
 		var crate = Place("Crate", -2, 6);
 		crate.AddComponent<BoxCollider>();
 		crate.AddComponent<Rigidbody>();
