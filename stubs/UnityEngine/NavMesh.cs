@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: UnityEngine.AI (NavMesh, NavMeshAgent, NavMeshHit). Plain: every
-// point is walkable; an agent walks straight to its destination at its speed.
+// Stand-in for the Unity engine: UnityEngine.AI (NavMesh, NavMeshAgent, NavMeshHit). Plain: the tops of
+// the static solid colliders are walkable; an agent walks straight to its destination at its speed.
 namespace UnityEngine.AI
 {
 	public struct NavMeshHit
@@ -9,11 +9,24 @@ namespace UnityEngine.AI
 
 	public static class NavMesh
 	{
-		// Every point is on the mesh: the nearest walkable point is the point itself.
+		// The walkable point nearest the sample: of the tops of static solid colliders (no rigidbody, no
+		// trigger) a ray down meets from maxDistance above the sample to maxDistance below it, the closest.
 		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
 		{
-			hit = new NavMeshHit { position = sourcePosition };
-			return true;
+			hit = new NavMeshHit();
+			bool found = false;
+			Vector3 from = sourcePosition + Vector3.up * maxDistance;
+			RaycastHit top;
+			while (Physics.Raycast(from, Vector3.down, out top, from.y - sourcePosition.y + maxDistance))
+			{
+				if (top.hitCollider.Body == null && !top.hitCollider.isTrigger && (!found || Mathf.Abs(top.point.y - sourcePosition.y) < Mathf.Abs(hit.position.y - sourcePosition.y)))
+				{
+					hit.position = top.point;
+					found = true;
+				}
+				from = top.point + Vector3.down * 0.001f;
+			}
+			return found;
 		}
 	}
 
