@@ -3,9 +3,11 @@ using UnityEngine;
 using UnityEngine.AI;
 
 // The small components, one of each, where `wait` then `objects` shows what they do: the corner markers
-// move to the camera's bottom corners, the bot wanders, the crate spins, the fragment is gone once it is no
-// longer seen, the start-delete object is gone, the gem waits hidden for its guards, the player keeps only
-// its adult model.
+// move to the camera's bottom corners, the bot wanders on the ground, the crate spins on it, the fragment is
+// gone once it is no longer seen, the start-delete object is gone, the gem waits hidden for its guards, the
+// player keeps only its adult model, the timed objects and the bullet are gone within 4 s. The scene joins a
+// PUN room: a box comes near the spawn, another 5 over the last point clicked (at first the origin, so the
+// click at the screen's centre, `mouse down` then `mouse up`, removes it).
 public static class ComponentsScene
 {
 	public const string Name = "Components";
@@ -19,6 +21,7 @@ public static class ComponentsScene
 		var camera = global::Build.At("Main Camera", new Vector3(0, 5, -10));
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>();
+		camera.AddComponent<InputToEvent>();
 
 		Place("Corner Left", 0, 0).AddComponent<bord>().type = 1;
 		Place("Corner Right", 0, 0).AddComponent<bord>().type = 2;
@@ -58,8 +61,14 @@ public static class ComponentsScene
 		Place("Invader", -8, 6).AddComponent<InvadingEnemy>();
 		Place("Lightning Bolt", -10, 6).AddComponent<KTLightningBoltScript>();
 
+		Place("Dead Time", -8, 2).AddComponent<DeadTime>();
+		Place("Destroy Me", -6, 2).AddComponent<destroyMe>().deathtimer = 3;
+		Place("Destroy Object", -4, 2).AddComponent<DestroyObject>().destroyDelay = 4;
+		Place("Bullet", -2, 2).AddComponent<Bullet>();
+
 		BuildPlayer();
 		BuildGemPlacer();
+		BuildPunSamples();
 
 		var marker = Place("Map Marker", 6, 8).AddComponent<MiniMapItemPlacer>();
 		marker.miniMapGraphicPrefab = mapGraphic;
@@ -73,6 +82,25 @@ public static class ComponentsScene
 	static GameObject Place(string name, float x, float z)
 	{
 		return global::Build.At(name, new Vector3(x, 0, z));
+	}
+
+	// A box anyone in the room removes by clicking it, made on joining 2 from the spawn and by the view
+	// allocator once the scene is in the room.
+	static void BuildPunSamples()
+	{
+		EngineHost.BeginAssets();
+		var box = new GameObject("Box");
+		box.AddComponent<BoxCollider>();
+		box.AddComponent<OnClickDestroy>();
+		EngineHost.EndAssets();
+		EngineHost.RegisterAsset(box.name, box);
+		var onJoined = Place("On Joined", 4, 0).AddComponent<OnJoinedInstantiate>();
+		onJoined.SpawnPosition = onJoined.transform;
+		onJoined.PrefabsToInstantiate = new[] { box };
+		var allocator = Place("View Allocator", 2, 0).AddComponent<ManualPhotonViewAllocator>();
+		allocator.Prefab = box;
+		allocator.GetComponent<PhotonView>().viewID = 1;
+		allocator.gameObject.AddComponent<SceneJoinsRoom>();
 	}
 
 	// The player with a child and an adult model; the switcher keeps the adult one. KTPlayer itself is
@@ -119,5 +147,26 @@ public class SceneLooksAway : MonoBehaviour
 		if (delay > 0) return;
 		GetComponent<Renderer>().enabled = false;
 		enabled = false;
+	}
+}
+
+// Stands in for the online start: creates a room through the PUN stand-in (connecting first unless the menu
+// has) and, once in it, asks the allocator on its object for a view of its own.
+public class SceneJoinsRoom : MonoBehaviour
+{
+	void Start()
+	{
+		if (PhotonNetwork.connectedAndReady) OnConnectedToMaster();
+		else PhotonNetwork.ConnectUsingSettings("1");
+	}
+
+	void OnConnectedToMaster()
+	{
+		PhotonNetwork.CreateRoom(null, new RoomOptions(), TypedLobby.Default);
+	}
+
+	void OnJoinedRoom()
+	{
+		GetComponent<ManualPhotonViewAllocator>().AllocateManualPhotonView();
 	}
 }
