@@ -197,4 +197,19 @@ public class ComponentsTests : EngineTest
 		EngineHost.RunFrame();
 		Assert.Equal(Constants.EnemyBossType.kBossNone, group.GetBossType());
 	}
+
+	// Issue 22: a click at the screen's centre reaches the box the view allocator put 5 over the origin.
+	[Fact]
+	public void AClickThroughInputToEventReachesOnClickDestroy()
+	{
+		StartHost();
+		host.Run("scene Components");
+		host.Run("wait 1");
+		var box = Array.Find(Object.FindObjectsOfType<OnClickDestroy>(), b => b.DestroyByRpc);
+		host.Run("mouse down");
+		Assert.True(box);
+		host.Run("mouse up");
+		Assert.Equal(new Vector3(0, 5, -0.5f), InputToEvent.inputHitPos);
+		Assert.False(box);
+	}
 }

@@ -25,6 +25,7 @@ public abstract class EngineTest : IDisposable
 		PhotonNetwork.Reset();
 		Store.Reset();
 		AdManager.SetRewardedVideoAvailable(false);
+		InputToEvent.inputHitPos = Vector3.zero;
 		// The game's static state, as a new process has it.
 		GameController.restartType = RestartType.kNone;
 		Controller.isBattlesMode = false;
