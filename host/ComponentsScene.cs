@@ -151,12 +151,14 @@ public class SceneLooksAway : MonoBehaviour
 }
 
 // Stands in for the online start: creates a room through the PUN stand-in (connecting first unless the menu
-// has) and, once in it, asks the allocator on its object for a view of its own.
+// has, leaving first the room of an earlier load) and, once in it, asks the allocator on its object for a
+// view of its own.
 public class SceneJoinsRoom : MonoBehaviour
 {
 	void Start()
 	{
-		if (PhotonNetwork.connectedAndReady) OnConnectedToMaster();
+		if (PhotonNetwork.room != null) PhotonNetwork.LeaveRoom(false);
+		else if (PhotonNetwork.connectedAndReady) OnConnectedToMaster();
 		else PhotonNetwork.ConnectUsingSettings("1");
 	}
 
