@@ -267,6 +267,9 @@ public class Commands
 		var near = UnityEngine.Object.FindObjectsOfType<Enemy>().Select(e => (e, d: Vector3.Distance(e.transform.position, p.transform.position))).Where(x => x.d < 60f).OrderBy(x => x.d)
 			.Select(x => x.e.name + " " + x.e.State.ToString().Replace("kEnemy", "").ToLower() + " " + x.e.health + "/" + x.e.maxHealth + " " + x.d.ToString("0.#", Inv) + " away");
 		Out.WriteLine("enemies near: " + (near.Any() ? string.Join(", ", near) : "none"));
+		// The other players online: their view, state, the health their bar shows and where they are.
+		foreach (var c in UnityEngine.Object.FindObjectsOfType<NetworkCharacter>().Where(c => !c.photonView.isMine))
+			Out.WriteLine("player " + c.nameText.text + " (view " + c.photonView.viewID + ") " + c.GetComponent<KTPlayer>().State + " " + c.GetComponent<NetworkHealth>().energyBar.valueCurrent + "/" + c.GetComponent<NetworkHealth>().energyBar.valueMax + " at " + Vec(c.transform.position));
 	}
 
 	static string Vec(Vector3 p)

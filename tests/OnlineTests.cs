@@ -112,6 +112,20 @@ public class OnlineTests : EngineTest
 	}
 
 	[Fact]
+	public void ARemotePlayerStandsWhereSheJoinedAndWalksWhereHerGameSendsHer()
+	{
+		StartOnline();
+		host.Run("remote join Ann");
+		host.Run("wait 2");
+		NetworkCharacter ann = Character("Ann");
+		Assert.Equal(Game.spawnPoints[1].transform.position, ann.transform.position);
+		host.Run("remote move Ann -25 4 60");
+		host.Run("wait 2");
+		Assert.Equal(0f, Vector3.Distance(new Vector3(-25, 0, 4), ann.transform.position), 2);
+		Assert.Equal(60, ann.GetComponent<NetworkHealth>().energyBar.valueCurrent);
+	}
+
+	[Fact]
 	public void CloseOnThePopupAbandonsTheSearch()
 	{
 		StartHost();

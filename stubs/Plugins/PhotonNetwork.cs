@@ -243,14 +243,23 @@ public static class PhotonNetwork
 		nextSerialize = Time.realtimeSinceStartup + SerializeInterval;
 		foreach (PhotonView view in UnityEngine.Object.FindObjectsOfType<PhotonView>())
 		{
-			if (!view.isMine) continue;
-			foreach (MonoBehaviour mb in view.gameObject.GetComponents<MonoBehaviour>())
-			{
-				object[] args = { new PhotonStream(true, null) };
-				MethodInfo m = FindMethod(mb.GetType(), "OnPhotonSerializeView", args, false);
-				if (m != null) Call(m, mb, WithInfo(m, args, localPlayer, view));
-			}
+			if (view.isMine) SerializeView(view, new PhotonStream(true, null), localPlayer);
 		}
+	}
+
+	// OnPhotonSerializeView on every component of the view that has it; false when none has.
+	static bool SerializeView(PhotonView view, PhotonStream stream, PhotonPlayer sender)
+	{
+		bool found = false;
+		foreach (MonoBehaviour mb in view.gameObject.GetComponents<MonoBehaviour>())
+		{
+			object[] args = { stream };
+			MethodInfo m = FindMethod(mb.GetType(), "OnPhotonSerializeView", args, false);
+			if (m == null) continue;
+			found = true;
+			Call(m, mb, WithInfo(m, args, sender, view));
+		}
+		return found;
 	}
 
 	// A callback by name on every MonoBehaviour that has it (PunBehaviour overrides and plain methods alike).
@@ -425,6 +434,21 @@ public static class PhotonNetwork
 				}
 			}
 			Debug.LogError("RPC " + methodName + " from " + name + ": none of its views has that [PunRPC] method for these arguments.");
+		});
+	}
+
+	// The remote client named name sends its state as its game's serialization writes it: in the next frame
+	// OnPhotonSerializeView reads these values, in order, on the first of its views that has the method.
+	public static void RemoteSerialize(string name, params object[] data)
+	{
+		PhotonPlayer remote = Remote(name);
+		Later(() =>
+		{
+			if (!remotes.Contains(remote)) return;
+			foreach (PhotonView view in UnityEngine.Object.FindObjectsOfType<PhotonView>())
+			{
+				if (view.ownerId == remote.ID && SerializeView(view, new PhotonStream(false, data), remote)) return;
+			}
 		});
 	}
 
