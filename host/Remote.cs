@@ -21,9 +21,11 @@ public static class Remote
 				PhotonNetwork.RemoveRemotePlayer(words[1]);
 				return true;
 			}
-			if (words.Length >= 3 && words[0] == "rpc")
+			int view = 0;
+			int at = words.Length >= 3 && words[2].StartsWith("@") && int.TryParse(words[2].Substring(1), out view) ? 1 : 0;
+			if (words.Length >= 3 + at && words[0] == "rpc")
 			{
-				PhotonNetwork.RemoteRPC(words[1], words[2], words.Skip(3).ToArray<object>());
+				PhotonNetwork.RemoteRPC(words[1], view, words[2 + at], words.Skip(3 + at).ToArray<object>());
 				return true;
 			}
 			float x, z, health = -1;
@@ -36,7 +38,7 @@ public static class Remote
 			EngineHost.Output.WriteLine(e.Message);
 			return false;
 		}
-		EngineHost.Output.WriteLine("usage: remote join <name> | remote leave <name> | remote move <name> <x> <z> [health] | remote rpc <name> <Method> [args]");
+		EngineHost.Output.WriteLine("usage: remote join <name> | remote leave <name> | remote move <name> <x> <z> [health] | remote rpc <name> [@<viewID>] <Method> [args]");
 		return false;
 	}
 
@@ -58,9 +60,9 @@ public static class Remote
 		Vector3 position = gc.spawnPoints[index].transform.position + new Vector3(0, 2, 0);
 		object[] data = { 0, 0, 100, name, remote.UserId };
 		PhotonNetwork.RemoteInstantiate(name, gc.CurrentSkin + "/Player", position, Quaternion.identity, data);
-		PhotonNetwork.RemoteRPC(name, "ShowJoinedRoomMessage", name);
+		PhotonNetwork.RemoteRPC(name, 0, "ShowJoinedRoomMessage", name);
 		SendState(name, gc.spawnPoints[index].transform.position, Quaternion.identity, (int)data[2]);
-		PhotonNetwork.RemoteRPC(name, "EnableTransformUpdate");
+		PhotonNetwork.RemoteRPC(name, 0, "EnableTransformUpdate");
 		return true;
 	}
 

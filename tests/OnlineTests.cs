@@ -126,6 +126,21 @@ public class OnlineTests : EngineTest
 	}
 
 	[Fact]
+	public void HerGameCreditsThePlayersKillsOnHisViewAndTheEighthWinsTheMatchForHim()
+	{
+		StartOnline();
+		host.Run("remote join Ann");
+		for (int kills = 1; kills <= PhotonMatchMaker.maxPlayerKills; kills++)
+		{
+			Assert.DoesNotContain("游戏结束", output.ToString());
+			host.Run("remote rpc Ann @1001 IncrementMyKills 2001 true");
+			Assert.StartsWith("Player: " + kills + "\n", Board);
+		}
+		Assert.Contains("游戏结束 - 赢家是 Player", output.ToString());
+		Assert.Equal(20000, Controller.GetCurrency());
+	}
+
+	[Fact]
 	public void CloseOnThePopupAbandonsTheSearch()
 	{
 		StartHost();

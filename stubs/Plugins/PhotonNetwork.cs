@@ -413,10 +413,10 @@ public static class PhotonNetwork
 		});
 	}
 
-	// The remote client named name sends an RPC to all from the first of its views with a [PunRPC] method of that
-	// name taking the arguments; it runs here in the next frame with that client as the sender. String arguments are
-	// converted to the method's parameter types (e.g. "3" for an int, "true" for a bool).
-	public static void RemoteRPC(string name, string methodName, params object[] args)
+	// The remote client named name sends an RPC to all on the view viewID (0: the first of its own views) with a
+	// [PunRPC] method of that name taking the arguments; it runs here in the next frame with that client as the
+	// sender. String arguments are converted to the method's parameter types (e.g. "3" for an int, "true" for a bool).
+	public static void RemoteRPC(string name, int viewID, string methodName, params object[] args)
 	{
 		PhotonPlayer remote = Remote(name);
 		Later(() =>
@@ -424,7 +424,7 @@ public static class PhotonNetwork
 			if (!remotes.Contains(remote)) return;
 			foreach (PhotonView view in UnityEngine.Object.FindObjectsOfType<PhotonView>())
 			{
-				if (view.ownerId != remote.ID) continue;
+				if (viewID == 0 ? view.ownerId != remote.ID : view.viewID != viewID) continue;
 				foreach (MonoBehaviour mb in view.gameObject.GetComponents<MonoBehaviour>())
 				{
 					object[] converted = ConvertArgs(mb.GetType(), methodName, args);
@@ -433,7 +433,7 @@ public static class PhotonNetwork
 					return;
 				}
 			}
-			Debug.LogError("RPC " + methodName + " from " + name + ": none of its views has that [PunRPC] method for these arguments.");
+			Debug.LogError("RPC " + methodName + " from " + name + ": " + (viewID == 0 ? "none of its views has" : "view " + viewID + " does not have") + " that [PunRPC] method for these arguments.");
 		});
 	}
 
