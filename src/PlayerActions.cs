@@ -58,9 +58,9 @@ public class PlayerActions : MonoBehaviour
       onApplyThunderEffect.Invoke(hitColliders, damageValue);
     }
 
-    // A near-zero delay returns the player to idle on the next coroutine step after the hit is
-    // reported.
-    StartCoroutine(player.GoToIdle(0.001f));
+    // A near-zero delay forces the player out of the attack to idle on the next coroutine step after
+    // the hit is reported.
+    StartCoroutine(player.GoToIdle(0.001f, true));
   }
 
   private void ReleaseBall()
@@ -83,7 +83,7 @@ public class PlayerActions : MonoBehaviour
 		};
     ball.Throw(transform, fireBallDamageValue);
 
-    StartCoroutine(player.GoToIdle(0.001f));
+    StartCoroutine(player.GoToIdle(0.001f, true));
   }
 
   private void ReleaseIceBall()
@@ -103,7 +103,7 @@ public class PlayerActions : MonoBehaviour
     };
     ball.Throw(transform, frostBallDamageValue);
 
-    StartCoroutine(player.GoToIdle(0.001f));
+    StartCoroutine(player.GoToIdle(0.001f, true));
   }
 
 	private void OnDeathComplete()
@@ -454,7 +454,7 @@ public class PlayerActions : MonoBehaviour
       }
     });
 
-    StartCoroutine(player.GoToIdle(0.001f));
+    StartCoroutine(player.GoToIdle(0.001f, true));
   }
 
   public void MagicPlasma(int damageValue)
@@ -503,7 +503,7 @@ public class PlayerActions : MonoBehaviour
       }
     });
 
-    StartCoroutine(player.GoToIdle(0.001f));
+    StartCoroutine(player.GoToIdle(0.001f, true));
   }
 
   public void MagicSuper(int damageValue)
@@ -560,7 +560,7 @@ public class PlayerActions : MonoBehaviour
       });
     }
 
-    StartCoroutine(player.GoToIdle(0.001f));
+    StartCoroutine(player.GoToIdle(0.001f, true));
   }
 
 	/// <summary>

@@ -71,6 +71,17 @@ public class MagicTests : EngineTest
 	}
 
 	[Fact]
+	public void AfterASpellThePlayerMovesAgain()
+	{
+		StartWith(Constants.MagicType.kFireball, 1);
+		host.Run("press GameUI.OnFireballPressed");
+		host.Run("wait 2");
+		host.Run("joystick 0 1");
+		host.Run("wait 1");
+		Assert.Equal(Constants.PlayerState.kPlayerRunning, Player.State);
+	}
+
+	[Fact]
 	public void LightningStrikesAtTheThrowAndKillsTheEnemiesAround()
 	{
 		StartWith(Constants.MagicType.kLightening, 1);
