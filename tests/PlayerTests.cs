@@ -50,7 +50,8 @@ public class PlayerTests : EngineTest
 		host.Run("joystick 0 " + stick.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		host.Run("wait 1");
 		Assert.Equal(state, Player.State);
-		Assert.InRange(Player.GetComponent<Rigidbody>().velocity.z, speed - 0.01f, speed + 0.01f);
+		// The speed set, less the step of friction (0.6 x 9.81 x 0.02) the ground takes before it is read.
+		Assert.InRange(Player.GetComponent<Rigidbody>().velocity.z, speed - 0.13f, speed - 0.11f);
 		Assert.True(Player.transform.position.z > start.z + speed * 0.9f);
 
 		host.Run("joystick release");
@@ -77,5 +78,21 @@ public class PlayerTests : EngineTest
 		// The jump animation's end (1 s) returns the player to idle.
 		host.Run("wait 1");
 		Assert.Equal(Constants.PlayerState.kPlayerIdle, Player.State);
+	}
+
+	[Fact]
+	public void AnIdlePlayerStopsOnTheGround()
+	{
+		StartOffline(5);
+		host.Run("wait 10");
+		host.Run("joystick 0 1");
+		host.Run("wait 1");
+		host.Run("press GameUI.OnJumpPressed");
+		host.Run("joystick release");
+		host.Run("wait 3");
+		Vector3 stop = Player.transform.position;
+		host.Run("wait 1");
+		Assert.Equal(Constants.PlayerState.kPlayerIdle, Player.State);
+		Assert.Equal(stop, Player.transform.position);
 	}
 }

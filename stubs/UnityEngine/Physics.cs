@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: Physics queries (Raycast, Linecast, OverlapSphere), Ray, RaycastHit
 // and the physics step. Plain: colliders are world-space boxes; queries see enabled colliders on
-// active objects, triggers included; the step moves rigidbodies and sends trigger and collision
-// messages, with no gravity and no collision response.
+// active objects, triggers included; the step moves rigidbodies, rests them on static colliders
+// with friction and sends trigger and collision messages.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -198,7 +198,8 @@ namespace UnityEngine
 			}
 
 			// A moving body's solid colliders are pushed out of static solid ones along the shallowest
-			// axis, and its speed into them stops.
+			// axis, and its speed into them stops; resting on top of one, its horizontal speed loses
+			// friction's share (0.6, Unity's default material) of the speed stopped downward.
 			for (int i = 0; i < n; i++)
 			{
 				Rigidbody body = bodies[i];
@@ -221,6 +222,9 @@ namespace UnityEngine
 						continue;
 					body.transform.position = body.transform.position + push;
 					Vector3 v = body.velocity;
+					float h = (float)System.Math.Sqrt(v.x * v.x + v.z * v.z);
+					if (push.y > 0f && v.y < 0f && h > 0f)
+						v *= System.Math.Max(0f, 1f + 0.6f * v.y / h);
 					for (int axis = 0; axis < 3; axis++)
 						if (push[axis] * v[axis] < 0f) v[axis] = 0f;
 					body.velocity = v;

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: Rigidbody, RigidbodyConstraints, ForceMode. Plain: each physics step
 // pulls the body down by gravity, moves it by its velocity and stops it on static colliders (see
-// Physics.Step); no friction, bounce or rotation from contacts.
+// Physics.Step), where friction slows it; no bounce or rotation from contacts.
 namespace UnityEngine
 {
 	[System.Flags]
