@@ -144,6 +144,20 @@ public class BossTests : EngineTest
 		Assert.Equal(new[] { "Boss(Clone)", "Boss(Clone)", "Boss(Clone)" }, Placed());
 	}
 
+	[Fact]
+	public void ABossPlacedAtTheStartChasesAPlayerWhoComesNear()
+	{
+		StartOffline();
+		Enemy boss = Object.FindObjectsOfType<Enemy>().First(e => e.name == "Boss(Clone)");
+		Vector3 place = boss.transform.position;
+		host.Run("wait 9");
+		host.Run("joystick 0 1");
+		host.Run("wait 4");
+		host.Run("joystick release");
+		host.Run("wait 2");
+		Assert.True(Vector3.Distance(place, boss.transform.position) > 5f);
+	}
+
 	// The battle's opponents (its clock starts with them).
 	static Enemy[] Opponents()
 	{

@@ -46,7 +46,7 @@ namespace UnityEngine
 		public static bool QuitRequested { get; internal set; }
 
 		// One frame, in DESIGN.md's order: scene load, FixedUpdate + physics (0.02 s steps), Update, coroutines,
-		// Invoke timers, animator, LateUpdate, OnGUI, end-of-frame destroys.
+		// Invoke timers, animator, LateUpdate, renderers' visibility (where Unity renders), OnGUI, end-of-frame destroys.
 		public static void RunFrame()
 		{
 			s_Frame++;
@@ -76,9 +76,9 @@ namespace UnityEngine
 			RunCoroutines();
 			RunInvokes();
 			Animator.UpdateAll(Time.deltaTime);
-			Renderer.UpdateVisibility();
 			RunStarts();
 			SendToAll("LateUpdate");
+			Renderer.UpdateVisibility();
 			SendToAll("OnGUI");
 			GUI.EndFrame();
 			RunDestroys();
