@@ -95,7 +95,7 @@ public class EnemyOfflineController : MonoBehaviour
 			return false;
 		}
 
-		enemy.health -= damageValue;
+		enemy.health = System.Math.Max(0, enemy.health - damageValue);
 		enemy.energyBar.SetValueCurrent(enemy.health);
 		actions.ShowBlood();
 
