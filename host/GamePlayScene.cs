@@ -404,10 +404,13 @@ public static class GamePlayScene
 		gc.characterEditor = characterEditor;
 		gc.mapToggle = mapToggle;
 		gc.bossAndClanController = bossAndClan;
-		// The offline world's items and the enemies standing in it wait under one parent, which an offline
-		// start shows (GameController.InitializePlayer) and the way back to the menu hides.
+		// The offline world's items wait under one parent, which an offline start shows
+		// (GameController.InitializePlayer) and the way back to the menu hides; the raptors standing near
+		// the spawn points under their own, which only an adventure shows (a battle holds its opponents only).
 		gc.magicItemsParent = Obj("MagicItems");
-		Enemies(gc.enemyGenerator, gc.amubshController, enemyArea.transform, gc.magicItemsParent.transform);
+		var standing = Obj("StandingEnemies", null, false);
+		gc.onInitPlayer += online => standing.SetActive(!online && !Controller.isBattlesMode);
+		Enemies(gc.enemyGenerator, gc.amubshController, enemyArea.transform, standing.transform);
 		BossScene.Place(gc);
 		FoodScene.Place(gc);
 		QuestScene.Place(gc, magicTabs.pages[1].transform);

@@ -196,6 +196,15 @@ public class BossTests : EngineTest
 		Assert.StartsWith("1:5", Game.uiController.uIHandler.gameUI.timeText.text);
 	}
 
+	[Fact]
+	public void ABattleHoldsOnlyItsOwnOpponents()
+	{
+		StartBattle();
+		host.Run("wait 16");
+		// Only its three opponents come for the player.
+		Assert.Equal(Enumerable.Repeat("BattleRaptor(Clone)", 3), Object.FindObjectsOfType<Enemy>().Where(e => e.IsProvoked()).Select(e => e.name));
+	}
+
 	[Theory]
 	[InlineData(true, "你被打败了！！", "BattleLost")]
 	[InlineData(false, "对不起，你没时间了", "BattleOutOfTime")]
