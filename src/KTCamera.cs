@@ -318,10 +318,10 @@ public class KTCamera : MonoBehaviour
 
 	void RevertCamera()
 	{
-		Vector3 pos = targetPos;
+		Vector3 pos = state == Constants.CameraState.kCameraTop ? topTargetPos : targetPos;
 		// Closes about 5% of the gap per frame at 60 fps. Only position is checked to stop.
 		myTransform.localPosition = Vector3.Lerp(myTransform.localPosition, pos, Time.deltaTime * 3.0f);
-		Vector3 rot = targetRotation;
+		Vector3 rot = state == Constants.CameraState.kCameraTop ? topTargetRotation : targetRotation;
 		myTransform.localRotation = Quaternion.Slerp(myTransform.localRotation, Quaternion.Euler(rot), Time.deltaTime * 3.0f);
 
 		var distance = Vector3.Distance(myTransform.localPosition, pos);
