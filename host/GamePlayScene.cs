@@ -78,9 +78,7 @@ public static class GamePlayScene
 		fullMapCamera.orthographicSize = 250;
 		fullMapCamera.enabled = false;
 
-		var arrowObj = Obj("Arrow", null, false);
-		var arrow = arrowObj.AddComponent<BackAndForth>();
-		arrow.enabled = false;
+		var arrow = Obj("Arrow").AddComponent<BackAndForth>();
 
 		var soundManager = Obj("SoundManager").AddComponent<SoundManager>();
 		foreach (var f in typeof(SoundManager).GetFields())
