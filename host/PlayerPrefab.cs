@@ -75,6 +75,8 @@ public static class PlayerPrefab
 			animator.AddState(s.state, s.length, s.loop, events);
 		}
 		foreach (string f in new[] { "SpeedX", "SpeedY" }) animator.AddParameter(f, AnimatorControllerParameterType.Float);
+		// The walk and run: Run while the stick moves it (SpeedX or SpeedY not 0), Idle when both are 0.
+		animator.AddFloatCondition("Idle", "Run", "SpeedX", "SpeedY");
 		foreach (string b in new[] { "IsDead", "IsInWater", "IsInAir" }) animator.AddParameter(b, AnimatorControllerParameterType.Bool);
 		foreach (string t in new[] { "Idle", "Attack", "Attack2", "Jump", "Eat", "Howl", "GotHit", "Dead", "BreathFire", "InAir", "JumpAndPlay" })
 			animator.AddParameter(t, AnimatorControllerParameterType.Trigger);

@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine: Animator, AnimatorStateInfo, AnimatorControllerParameter. Plain: the
-// host gives each animator its states (name, length, loop, animation events) and parameter names;
-// a trigger enters the state of its name at the animator's next update; events are sent to the
-// animator's object as the state's time passes; a state that does not loop returns to the default
-// state (the first one given) at its end.
+// host gives each animator its states (name, length, loop, animation events), parameter names and a
+// float condition; a trigger enters the state of its name at the animator's next update, the float
+// condition moves between its two states; events are sent to the animator's object as the state's
+// time passes; a state that does not loop returns to the default state (the first one given) at its end.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -55,6 +55,8 @@ namespace UnityEngine
 		// Set up by the host, copied with the object.
 		[SerializeField] State[] states = new State[0];
 		[SerializeField] AnimatorControllerParameter[] parameterList = new AnimatorControllerParameter[0];
+		[SerializeField] string stillState, movingState;
+		[SerializeField] string[] movingFloats = new string[0];
 
 		// Running state, fresh for each copy.
 		State current;
@@ -82,6 +84,15 @@ namespace UnityEngine
 			var list = new List<AnimatorControllerParameter>(parameterList);
 			list.Add(new AnimatorControllerParameter { name = name, type = type });
 			parameterList = list.ToArray();
+		}
+
+		// Stand-in's own (host setup): a float condition, as a controller's transitions between two states;
+		// from either, the animator enters moving while any of these floats is not 0, and still when all are 0.
+		public void AddFloatCondition(string still, string moving, params string[] floats)
+		{
+			stillState = still;
+			movingState = moving;
+			movingFloats = floats;
 		}
 
 		public AnimatorControllerParameter[] parameters
@@ -174,6 +185,12 @@ namespace UnityEngine
 			State s = Current;
 			if (s == null)
 				return;
+			if (s.name == stillState || s.name == movingState)
+			{
+				State target = Find(System.Array.Exists(movingFloats, f => GetFloat(f) != 0f) ? movingState : stillState);
+				if (target != null && target != s)
+					Enter(s = target);
+			}
 			float from = time;
 			bool fromStart = entering;
 			entering = false;
