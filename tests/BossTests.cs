@@ -144,6 +144,20 @@ public class BossTests : EngineTest
 		Assert.Equal(new[] { "Boss(Clone)", "Boss(Clone)", "Boss(Clone)" }, Placed());
 	}
 
+	[Fact]
+	public void ABossPlacedAtTheStartChasesAPlayerWhoComesNear()
+	{
+		StartOffline();
+		Enemy boss = Object.FindObjectsOfType<Enemy>().First(e => e.name == "Boss(Clone)");
+		Vector3 place = boss.transform.position;
+		host.Run("wait 9");
+		host.Run("joystick 0 1");
+		host.Run("wait 4");
+		host.Run("joystick release");
+		host.Run("wait 2");
+		Assert.True(Vector3.Distance(place, boss.transform.position) > 5f);
+	}
+
 	// The battle's opponents (its clock starts with them).
 	static Enemy[] Opponents()
 	{
@@ -180,6 +194,15 @@ public class BossTests : EngineTest
 		Assert.True(Controller.isBattlesMode);
 		Assert.Equal(3, Opponents().Length);
 		Assert.StartsWith("1:5", Game.uiController.uIHandler.gameUI.timeText.text);
+	}
+
+	[Fact]
+	public void ABattleHoldsOnlyItsOwnOpponents()
+	{
+		StartBattle();
+		host.Run("wait 16");
+		// Only its three opponents come for the player.
+		Assert.Equal(Enumerable.Repeat("BattleRaptor(Clone)", 3), Object.FindObjectsOfType<Enemy>().Where(e => e.IsProvoked()).Select(e => e.name));
 	}
 
 	[Theory]
