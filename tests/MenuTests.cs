@@ -4,7 +4,6 @@ using Xunit;
 // The menus: the character editor, the map opened from the game, the upgrades page.
 public class MenuTests : EngineTest
 {
-
 	void Run(params string[] lines)
 	{
 		foreach (string line in lines) host.Run(line);
