@@ -604,7 +604,7 @@ public class Enemy : MonoBehaviour
             {
                 dist = Vector3.Distance(myTransform.position, playerTransform.position);
 
-                if(!isColliderTriggerEnemy && dist>300f)
+                if(!isColliderTriggerEnemy && dist>300f && state != Constants.EnemyState.kEnemyDead)
                 {
                     Die(false);
                 }
@@ -1044,9 +1044,9 @@ public class Enemy : MonoBehaviour
                 model.GetComponent<PlayerModel>().onDeathComplete -= EnableRagdoll;
             }
      
-            // The rigidbody is destroyed so ragdoll bones take over physics. Reset later reads
-            // GetComponent<Rigidbody>, which fails until a rigidbody is present again.
-            Destroy(GetComponent<Rigidbody>());
+            // The rigidbody turns kinematic so ragdoll bones take over physics; a pooled enemy's
+            // EnableComponents(true) clears it again.
+            GetComponent<Rigidbody>().isKinematic = true;
             GetComponent<BoxCollider>().isTrigger = true;
             ragdollSwitcher.EnableRagdoll(true);
         }
@@ -1387,8 +1387,8 @@ public class Enemy : MonoBehaviour
         SetGroundedModelPos();
 
         // The distance check runs every 2 seconds for attackers and every 5 for others, and only
-        // offline. Beyond 300 units, CheckForRemoval kills an enemy that is not a collider-trigger
-        // one, without sound.
+        // offline. Beyond 300 units, CheckForRemoval kills a living enemy that is not a
+        // collider-trigger one, without sound.
         int udpateTime = 5;
         if (canAttack)
         {
@@ -1402,8 +1402,8 @@ public class Enemy : MonoBehaviour
             InvokeRepeating("CheckForRemoval", udpateTime, udpateTime);
         }
 
-        // Volume registration is delayed 0.2 s. Die unregisters directly, and removing a handler
-        // that was never added is harmless for a C# event.
+        // Volume registration is delayed 0.2 s and skipped when Die ran first. Die unregisters
+        // directly, and removing a handler that was never added is harmless for a C# event.
         Invoke("RegisterForVolumeEvents", 0.2f);
 
         // Enemies start with physics and collider switched off and the health bar hidden.
@@ -1452,7 +1452,11 @@ public class Enemy : MonoBehaviour
     #region Dynamic Sound Volume Adjustment
     void RegisterForVolumeEvents()
     {
-        GameController.SharedController().soundManager.AdjustVolume += HandleAdjustVolume;
+        // An enemy that died before this delayed call (Die unregisters) stays unregistered.
+        if (state != Constants.EnemyState.kEnemyDead)
+        {
+            GameController.SharedController().soundManager.AdjustVolume += HandleAdjustVolume;
+        }
     }
 
     void UnRegisterForVolumeEvents()
