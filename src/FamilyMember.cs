@@ -104,12 +104,12 @@ public class FamilyMember : MonoBehaviour
             canHelp = true;
             BecomeIdle(false, true);
             // Death is restored from saved progress after BecomeIdle. FixedUpdate then does
-            // nothing for this member, but FollowPlayer below still sets the follow state and run
-            // trigger.
+            // nothing for this member, and in the dead state FollowPlayer below leaves it lying.
             isDead = Controller.IsFamilyMemberKilled(familyNumber);
 
             if (isDead)
             {
+                SetStateAndAnim(FamilyMemberState.kFamilyMemberDead, true);
                 modelAnimator.SetTrigger("Dead");
             }
 
@@ -757,7 +757,11 @@ public class FamilyMember : MonoBehaviour
 
     void BecomeIdleAfterDelay()
     {
-        modelAnimator.SetTrigger("Idle");
+        // A death since the first trigger keeps its animation.
+        if (!isDead)
+        {
+            modelAnimator.SetTrigger("Idle");
+        }
     }
 
     public void BecomeIdle(bool isForced = false, bool isStart = false)
@@ -866,6 +870,7 @@ public class FamilyMember : MonoBehaviour
         UnRegisterDelegate();
 
         isDead = true;
+        SetStateAndAnim(FamilyMemberState.kFamilyMemberDead, true);
 
         modelAnimator.SetTrigger("Dead");
         Controller.KillFamilyMember(familyNumber);

@@ -132,6 +132,16 @@ public class FamilyTests : EngineTest
 	}
 
 	[Fact]
+	public void AFriendSavedAsDeadLiesDeadWhileThePlayerMoves()
+	{
+		Controller.KillFamilyMember(FamilyScene.FamilyNumber);
+		StartOffline(true);
+		host.Run("joystick 1 0");
+		host.Run("wait 2");
+		Assert.True(Member.model.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Dead"));
+	}
+
+	[Fact]
 	public void TheMemberRunsAtDoubleSpeedWhileThePlayerDoes()
 	{
 		StartOffline(true);
