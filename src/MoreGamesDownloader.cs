@@ -55,7 +55,8 @@ public class MoreGamesDownloader : MonoBehaviour
 
     void OnDestroy()
 	{
-		Destroy(sharedInstance);
+		if (sharedInstance == this)
+			Destroy(sharedInstance);
 	}
 
     void OnApplicationPause(bool pause)
@@ -182,7 +183,7 @@ public class MoreGamesDownloader : MonoBehaviour
 
 		// The callback runs even when saving is skipped, so the caller's count still reaches the
 		// total.
-		if (www.isDone && www.bytes != null)
+		if (www.isDone && string.IsNullOrEmpty(www.error) && www.bytes != null)
 		{
 			string directoryPath = Application.persistentDataPath + "/" + "MoreGames" + "/";
 			string fileFullName = directoryPath + fileName + ".png";

@@ -47,6 +47,14 @@ public class MoreGamesTests : EngineTest
 	}
 
 	[Fact]
+	public void TheDownloaderOfAReloadLeavesTheFirstOneInPlace()
+	{
+		// The start loads the scene twice.
+		StartHost();
+		Assert.Single(Object.FindObjectsOfType<MoreGamesDownloader>());
+	}
+
+	[Fact]
 	public void TheGameOverMoreGamesButtonBringsThePageUpAfterTheReload()
 	{
 		StartHost();
