@@ -169,6 +169,9 @@ public class NetworkCharacter : Photon.MonoBehaviour
             Camera.main.GetComponent<KTCamera>().onCameraRotationComplete -= CameraRotationComplete;
         }
         GameController.SharedController().onMove -= Move;
+        if (PhotonMatchMaker.SharedInstance()) {
+            PhotonMatchMaker.SharedInstance().onGameEnd -= OnGameEnd;
+        }
         if (GetComponent<MiniMapItemPlacer>()) {
             GetComponent<MiniMapItemPlacer>().DestroyMiniMapItem();
         }
@@ -588,6 +591,7 @@ public class NetworkCharacter : Photon.MonoBehaviour
 
     void ApplyDamageToColliders(Collider[] hitColliders, int damage)
     {
+        // Every game runs the attack; only the attacker's own sends the hit to another player, so it lands once.
         if (hitColliders.Length <= 0) return;
         for (int i = 0; i < hitColliders.Length; i++) {
             if (hitColliders[i].gameObject.GetComponent<Enemy>()) {
@@ -595,7 +599,7 @@ public class NetworkCharacter : Photon.MonoBehaviour
                 if (attackedEnemy.State != Constants.EnemyState.kEnemyDead) {
                     attackedEnemy.ApplyDamage(damage, photonView.viewID);
                 }
-            } else if (hitColliders[i].gameObject.GetComponent<NetworkCharacter>() && 
+            } else if (photonView.isMine && hitColliders[i].gameObject.GetComponent<NetworkCharacter>() && 
                 photonView.viewID != hitColliders[i].gameObject.GetComponent<NetworkCharacter>().photonView.viewID) {
                 AttackPlayer(hitColliders[i].gameObject.GetComponent<NetworkCharacter>().photonView, damage, photonView.viewID);
             }

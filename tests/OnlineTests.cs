@@ -74,6 +74,13 @@ public class OnlineTests : EngineTest
 		host.Run("press GameUI.OnAttackPressed");
 		host.Run("wait 1");
 		Assert.Contains(PhotonNetwork.SentToOthers, m => m.StartsWith("RPC DoDamage") && m.Contains("view " + ann.photonView.viewID));
+		// Her attack beside the player runs here too, but only her own game sends its hit.
+		float health = Object.FindObjectOfType<GameUI>().healthSlider.CurrentValue;
+		host.Run("remote move Ann -25 2");
+		host.Run("wait 2");
+		host.Run("remote rpc Ann StartAttack");
+		host.Run("wait 1");
+		Assert.Equal(health, Object.FindObjectOfType<GameUI>().healthSlider.CurrentValue);
 
 		host.Run("remote leave Ann");
 		host.Run("wait 0.1");
