@@ -171,7 +171,7 @@ public class GameController : MonoBehaviour
 		onInitPlayer = null;
 		CancelInvoke();
 
-		if (sharedInstance != null)
+		if (sharedInstance == this)
 		{
 			Destroy(sharedInstance);
 		}
