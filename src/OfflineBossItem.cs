@@ -15,8 +15,8 @@ public class OfflineBossItem : MonoBehaviour
 
 	private void OnEnable()
 	{
-		// The lock object is shown exactly when this boss variant is recorded as killed.
-		this.lockObj.SetActive(OfflineBossItem.IsBossKilled(this.bossType, this.isSuper));
+		// The lock object is shown until this boss variant is recorded as killed.
+		this.lockObj.SetActive(!OfflineBossItem.IsBossKilled(this.bossType, this.isSuper));
 		this.UpdateChildSprite();
 	}
 
