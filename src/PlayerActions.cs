@@ -313,11 +313,16 @@ public class PlayerActions : MonoBehaviour
   /// </summary>
   public void MagicInvincible(int invincibleTime)
   {
+    // Only the first renderer changes material, so other renderers keep their look. A cast while
+    // invincible keeps the material saved before the first.
+    if (!player.isInvincible)
+    {
+      player.normalMat = player.myRenderer[0].material;
+    }
+
     player.isInvincible = true;
     player.Invoke("TurnOffInvincibility", invincibleTime);
 
-    // Only the first renderer changes material, so other renderers keep their look.
-    player.normalMat = player.myRenderer[0].material;
     player.myRenderer[0].material = player.invincibilityMat;
 
     GameController.SharedController().soundManager.PlayInvincibilitySound();
