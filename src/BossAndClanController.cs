@@ -263,7 +263,7 @@ public class BossAndClanController : MonoBehaviour {
 			familyMember.familyNumber = data.familyNumber;
 			
 			// Set material for character object
-			familyMember.meshRenderers[0].materials[0] = new Material(data.skinMat);
+			familyMember.meshRenderers[0].material = new Material(data.skinMat);
 			familyMember.meshRenderers[0].materials[0].mainTexture = data.skinMat.mainTexture;
 			
 			// Activated only after position and family number are set, because the copy starts

@@ -8,9 +8,8 @@ public class FixShaderQueue : MonoBehaviour {
 	void Start () {
 		if(this.GetComponent<Renderer>() != null)
 		{
-			// sharedMaterial is edited, so the shift applies to every renderer using this
-			// material.
-			this.GetComponent<Renderer>().sharedMaterial.renderQueue += AddQueue;
+			// The renderer's own material is edited, so each renderer is shifted once.
+			this.GetComponent<Renderer>().material.renderQueue += AddQueue;
 		}else{
 			Invoke("SetProjectorQueue",0.1f);
 		}

@@ -112,7 +112,7 @@ public class Gem : MonoBehaviour
 			cutSceneCamera.gameObject.SetActive (true);
 			// The camera is placed in the gem's local space, forward and one unit up, then aimed
 			// at the gem.
-			cutSceneCamera.transform.position = transform.TransformPoint (transform.forward + new Vector3(0.0f, 1.0f, 0.0f));
+			cutSceneCamera.transform.position = transform.TransformPoint (Vector3.forward + new Vector3(0.0f, 1.0f, 0.0f));
 			cutSceneCamera.transform.LookAt (transform);
 			// The gem unlocks after 2 seconds of cut-scene; without a camera it unlocks at once.
 			Invoke ("DestroySelf", 2f);

@@ -637,7 +637,7 @@ public class KTPlayer : MonoBehaviour
 			GameController.SharedController ().enemyGenerator.CanPlaceEnemies = false;
 
 		// REMOVE EAT 
-		if (other.gameObject.CompareTag ("Mushroom") && eatingObject != null && !isPickingUpFood)
+		if (other.gameObject.CompareTag ("Mushroom") && other.gameObject == eatingObject && !isPickingUpFood)
 	    {
 			if (eatingObject != null)
 		{

@@ -14,12 +14,12 @@ public class bl_RandomBot : MonoBehaviour {
     }
 
     /// <summary>
-    /// A new destination is picked only when the agent has no path, so the bot keeps wandering
-    /// without a timer.
+    /// A new destination is picked only when the agent has no path and none is being computed, so
+    /// the bot keeps wandering without a timer.
     /// </summary>
     void FixedUpdate()
     {
-        if(!Agent.hasPath)
+        if(!Agent.hasPath && !Agent.pathPending)
         {
             RandomBot();
         }

@@ -9,7 +9,7 @@ public class bl_WorldSpace : MonoBehaviour {
     {
         RectTransform rect = GetComponent<RectTransform>();
         Vector3 scale = rect.sizeDelta;
-        Vector3 pos = rect.localPosition;
+        Vector3 pos = rect.position;
         Gizmos.color = GizmoColor;
         // Width and height of the rect map onto X and Z with a fixed height of 2, so the gizmo
         // lies flat.

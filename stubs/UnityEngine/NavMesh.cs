@@ -42,6 +42,12 @@ namespace UnityEngine.AI
 			get { return moving; }
 		}
 
+		// A path here is the straight line, ready as soon as it is asked for.
+		public bool pathPending
+		{
+			get { return false; }
+		}
+
 		public bool SetDestination(Vector3 target)
 		{
 			destination = target;
