@@ -830,7 +830,7 @@ public class FamilyMember : MonoBehaviour
         {
             Ray checkRay = new Ray(myCollider.bounds.center, Vector3.down);
             RaycastHit aHit;
-            if (Physics.Raycast(checkRay, out aHit, myCollider.bounds.extents.y * 2, (int)GameController.SharedController().player.terrainLayer))
+            if (Physics.Raycast(checkRay, out aHit, myCollider.bounds.extents.y * 2, GameController.SharedController().player.terrainLayer))
             {
                 if (aHit.transform.tag.Equals("Terrain") || aHit.transform.tag.Equals("Water"))
                 {
@@ -985,7 +985,7 @@ public class FamilyMember : MonoBehaviour
         pos.y = yPos;
 
         RaycastHit hit;
-        if (Physics.Raycast(pos, Vector3.down, out hit, Mathf.Infinity, (int)GameController.SharedController().player.terrainLayer))
+        if (Physics.Raycast(pos, Vector3.down, out hit, Mathf.Infinity, GameController.SharedController().player.terrainLayer))
         {
             myTransform.position = hit.point;
         }

@@ -607,8 +607,8 @@ public class GameUI : BaseUIPanel
 		currencyText.text = pts + "/" + ptsForNextLevel;
 
 		float lastLevelValue = Controller.GetCurrentLevelValue ();
-		float levelDiff = (float)ptsForNextLevel;
-		float currentVal = (float)pts;
+		float levelDiff = ptsForNextLevel;
+		float currentVal = pts;
 
 		levelProgressSlider.fillAmount = (currentVal-lastLevelValue) / (levelDiff-lastLevelValue);
 		UpdatePointsCollectedUI (collectedCurrency);

@@ -1002,7 +1002,7 @@ public class KTPlayer : MonoBehaviour
 
 		// The ray reaches twice the collider's half-height from its centre, which is roughly one
 		// collider height below the feet.
-		if (Physics.Raycast (ray, out hit, myCollider.bounds.extents.y * 2f, (int)terrainLayer))
+		if (Physics.Raycast (ray, out hit, myCollider.bounds.extents.y * 2f, terrainLayer))
 		    {
 			if (hit.transform.tag.Equals (("Terrain")))
 			    {

@@ -28,7 +28,7 @@ public class ManualPhotonViewAllocator : MonoBehaviour
     {
         // The object spawns 5 units above the last input hit point held by InputToEvent on each
         // client.
-        GameObject go = Instantiate(Prefab, InputToEvent.inputHitPos + new Vector3(0, 5, 0), Quaternion.identity) as GameObject;
+        GameObject go = Instantiate(Prefab, InputToEvent.inputHitPos + new Vector3(0, 5, 0), Quaternion.identity);
         go.GetComponent<PhotonView>().viewID = viewID;
 
         OnClickDestroy ocd = go.GetComponent<OnClickDestroy>();

@@ -363,7 +363,7 @@ public class NetworkCharacter : Photon.MonoBehaviour
     void MagicLightening()
     {
         if (photonView.isMine) {
-            int damageValue = (int)((float)player.damageValue * Controller.GetStaminaPoints() * 0.25f * magicDamageMult);
+            int damageValue = (int)(player.damageValue * Controller.GetStaminaPoints() * 0.25f * magicDamageMult);
             photonView.RPC("ApplyLightening", PhotonTargets.All, damageValue);
         }
     }
@@ -383,7 +383,7 @@ public class NetworkCharacter : Photon.MonoBehaviour
     void MagicFireBall()
     {
         if (photonView.isMine) {
-            int damageValue = (int)((float)player.damageValue * magicDamageMult);
+            int damageValue = (int)(player.damageValue * magicDamageMult);
             photonView.RPC("ApplyFireBall", PhotonTargets.All, damageValue);
         }
     }
@@ -403,7 +403,7 @@ public class NetworkCharacter : Photon.MonoBehaviour
     void MagicFrostBall()
     {
         if (photonView.isMine) {
-            int damageValue = (int)((float)player.damageValue * magicDamageMult);
+            int damageValue = (int)(player.damageValue * magicDamageMult);
             photonView.RPC("ApplyFrostBall", PhotonTargets.All, damageValue);
         }
     }
@@ -439,7 +439,7 @@ public class NetworkCharacter : Photon.MonoBehaviour
     void MagicPoision()
     {
         if (photonView.isMine) {
-            int damageValue = (int)((float)player.damageValue * magicDamageMult);
+            int damageValue = (int)(player.damageValue * magicDamageMult);
             photonView.RPC("ApplyMagicPoison", PhotonTargets.All, damageValue);
         }
     }
@@ -459,7 +459,7 @@ public class NetworkCharacter : Photon.MonoBehaviour
     void MagicPlasma()
     {
         if (photonView.isMine) {
-            int damageValue = (int)((float)player.damageValue * magicDamageMult);
+            int damageValue = (int)(player.damageValue * magicDamageMult);
             photonView.RPC("ApplyMagicPlasma", PhotonTargets.All, damageValue);
         }
     }
@@ -479,7 +479,7 @@ public class NetworkCharacter : Photon.MonoBehaviour
     void MagicSuper()
     {
         if (photonView.isMine) {
-            int damageValue = (int)((float)player.damageValue * magicDamageMult);
+            int damageValue = (int)(player.damageValue * magicDamageMult);
             photonView.RPC("ApplyMagicSuper", PhotonTargets.All, damageValue);
         }
     }
@@ -527,7 +527,7 @@ public class NetworkCharacter : Photon.MonoBehaviour
     void OnStartFeetBurn()
     {
         if (photonView.isMine) {
-            feetBurningDamageValue = (int)((float)player.damageValue * 0.25f);
+            feetBurningDamageValue = (int)(player.damageValue * 0.25f);
             InvokeRepeating("ApplyDamageToSelf", 2f, 2f);
             photonView.RPC("StartBurning", PhotonTargets.AllViaServer);
         }

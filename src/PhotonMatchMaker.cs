@@ -48,7 +48,7 @@ public class PhotonMatchMaker : Photon.PunBehaviour
 	void Awake()
 	{
 		sharedInstance = this;
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 	}
 
 	void Start()
@@ -119,7 +119,7 @@ public class PhotonMatchMaker : Photon.PunBehaviour
 	{
 		// Realtime wait, so a zero timeScale does not stall it. A successful connect or join calls
 		// HideRefreshButton, which cancels this first.
-		yield return new WaitForSecondsRealtime((float) 4);
+		yield return new WaitForSecondsRealtime(4);
 		matchMakerPopup.ShowRefreshButton(true);
 	}
 
