@@ -16,7 +16,7 @@ public class Book : MonoBehaviour {
 	// Particle effect of the book
 	public GameObject particleEffect;
 
-	Transform myTansform;
+	Transform myTransform;
 
 	// Speed of rotation of the book
 	float speed = 20;
@@ -29,7 +29,7 @@ public class Book : MonoBehaviour {
 	void Start()
 	{
 		// The transform is cached because Update rotates it every frame.
-		myTansform = transform;
+		myTransform = transform;
 
 		// Check if minimap item is set
 		if (GetComponent<MiniMapItemPlacer>())
@@ -86,7 +86,7 @@ public class Book : MonoBehaviour {
 	void Update()
 	{
 		// Rotate
-		myTansform.Rotate(Vector3.up * Time.deltaTime * speed);
+		myTransform.Rotate(Vector3.up * Time.deltaTime * speed);
 	}
 	
 	// Destroy this item

@@ -1389,17 +1389,17 @@ public class Enemy : MonoBehaviour
         // The distance check runs every 2 seconds for attackers and every 5 for others, and only
         // offline. Beyond 300 units, CheckForRemoval kills a living enemy that is not a
         // collider-trigger one, without sound.
-        int udpateTime = 5;
+        int updateTime = 5;
         if (canAttack)
         {
-            udpateTime = 2;
+            updateTime = 2;
         }
 
         CheckForBossDisabling();
 
         if (Controller.gameModeType == GameModeType.kOffline)
         {
-            InvokeRepeating("CheckForRemoval", udpateTime, udpateTime);
+            InvokeRepeating("CheckForRemoval", updateTime, updateTime);
         }
 
         // Volume registration is delayed 0.2 s and skipped when Die ran first. Die unregisters

@@ -790,7 +790,7 @@ public class FamilyMember : MonoBehaviour
                 canHelp = true;
                 UnlockOnly();
 
-                // Reduce Speed at start (whle following)
+                // Reduce Speed at start (while following)
                 normalSpeed = speed;
                 speed *= 0.6f;
                 isStartingSpeedReduced = true;

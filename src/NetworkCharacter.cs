@@ -33,7 +33,7 @@ public class NetworkCharacter : Photon.MonoBehaviour
         player.onMagicFireball += MagicFireBall;
         player.onMagicFrostBall += MagicFrostBall;
         player.onMagicHealth += MagicHealth;
-        player.onMagicPoison += MagicPoision;
+        player.onMagicPoison += MagicPoison;
         player.onMagicPlasma += MagicPlasma;
         player.onMagicSuper += MagicSuper;
         player.onStartDrink += StartDrink;
@@ -157,7 +157,7 @@ public class NetworkCharacter : Photon.MonoBehaviour
             player.onEndHighFly -= OnEndHighFly;
 
             player.onMagicHealth -= MagicHealth;
-            player.onMagicPoison -= MagicPoision;
+            player.onMagicPoison -= MagicPoison;
             player.onMagicPlasma -= MagicPlasma;
             player.onMagicSuper -= MagicSuper;
 
@@ -436,7 +436,7 @@ public class NetworkCharacter : Photon.MonoBehaviour
         }
     }
 
-    void MagicPoision()
+    void MagicPoison()
     {
         if (photonView.isMine) {
             int damageValue = (int)(player.damageValue * magicDamageMult);

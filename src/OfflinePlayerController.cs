@@ -26,7 +26,7 @@ public class OfflinePlayerController : MonoBehaviour
         player.onMagicFireball += MagicFireBall;
         player.onMagicFrostBall += MagicFrostBall;
         player.onMagicHealth += MagicHealth;
-        player.onMagicPoison += MagicPoision;
+        player.onMagicPoison += MagicPoison;
         player.onMagicPlasma += MagicPlasma;
         player.onMagicSuper += MagicSuper;
         player.onStartDrink += StartDrink;
@@ -67,7 +67,7 @@ public class OfflinePlayerController : MonoBehaviour
             player.onStartHighFly -= OnStartHighFly;
             player.onEndHighFly -= OnEndHighFly;
             player.onMagicHealth -= MagicHealth;
-            player.onMagicPoison -= MagicPoision;
+            player.onMagicPoison -= MagicPoison;
             player.onMagicPlasma -= MagicPlasma;
             player.onMagicSuper -= MagicSuper;
         }
@@ -208,7 +208,7 @@ public class OfflinePlayerController : MonoBehaviour
         playerActions.MagicHealth();
     }
 
-    void MagicPoision()
+    void MagicPoison()
     {
         playerActions.MagicPoison(player.damageValue);
         // This effect reports one collider per call, not an array.

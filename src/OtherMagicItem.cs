@@ -6,13 +6,13 @@ public class OtherMagicItem : MonoBehaviour
     public OtherMagicItemType type;
     public GameObject particleEffect;
 
-    private Transform myTansform;
+    private Transform myTransform;
     private Camera cutSceneCamera;
     private float speed = 20f;
 
     void Start()
     {
-        myTansform = transform;
+        myTransform = transform;
         if (GetComponent<MiniMapItemPlacer>())
         {
             GetComponent<MiniMapItemPlacer>().CreateMiniMapItem();
@@ -42,7 +42,7 @@ public class OtherMagicItem : MonoBehaviour
     void Update()
     {
         // Spins around the Y axis at speed degrees per second.
-        myTansform.Rotate(Vector3.up * Time.deltaTime * speed);
+        myTransform.Rotate(Vector3.up * Time.deltaTime * speed);
     }
 
     void DestroySelf()
