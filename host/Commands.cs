@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-// The host's commands (DESIGN.md, "The host"). Each command that acts runs one frame after it, then
+// The host's commands. Each command that acts runs one frame after it, then
 // prints what a player would notice: texts that appeared or changed, panels opened or closed, the
 // game pausing or resuming. Debug.Log lines, URLs, scene loads and script errors the engine prints itself.
 public class Commands

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Issue 16: the small components, each with a rule of its own, mostly in the host's Components scene.
+// The small components, each with a rule of its own, mostly in the host's Components scene.
 public class ComponentsTests : EngineTest
 {
 	static void LoadScene()
@@ -198,7 +198,7 @@ public class ComponentsTests : EngineTest
 		Assert.Equal(Constants.EnemyBossType.kBossNone, group.GetBossType());
 	}
 
-	// Issue 22: a click at the screen's centre reaches the box the view allocator put 5 over the origin.
+	// A click at the screen's centre reaches the box the view allocator put 5 over the origin.
 	[Fact]
 	public void AClickThroughInputToEventReachesOnClickDestroy()
 	{

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 14: the cut scene's chapters, played through the host's scene.
+// The cut scene's chapters, played through the host's scene.
 public class CutSceneTests : EngineTest
 {
 	public CutSceneTests()

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 16: the showcase viewer (GestorePresentazioni) in the host's Showcase scene.
+// The showcase viewer (GestorePresentazioni) in the host's Showcase scene.
 public class ShowcaseTests : EngineTest
 {
 	[Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Issue 2: the small scripts that remove objects or move them over time, run through the frame loop.
+// The small scripts that remove objects or move them over time, run through the frame loop.
 public class TimedRemovalTests : EngineTest
 {
 	[Fact]

@@ -45,7 +45,7 @@ namespace UnityEngine
 		// Set once Application.Quit has been called.
 		public static bool QuitRequested { get; internal set; }
 
-		// One frame, in DESIGN.md's order: scene load, FixedUpdate + physics (0.02 s steps), Update, coroutines,
+		// One frame, in Unity's order: scene load, FixedUpdate + physics (0.02 s steps), Update, coroutines,
 		// Invoke timers, animator, LateUpdate, renderers' visibility (where Unity renders), OnGUI, end-of-frame destroys.
 		public static void RunFrame()
 		{
